@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class GameOverTrigger : MonoBehaviour {
+	
+	void OnTriggerEnter2D(Collider2D collider) {
+	}
+}

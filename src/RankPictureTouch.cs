@@ -1,0 +1,6 @@
+public class RankPictureTouch : TouchButtonLogic
+{	
+	protected override void TouchAction()
+	{
+	}
+}

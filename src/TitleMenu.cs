@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class TitleMenu : MonoBehaviour {
+
+  void LoadLevelNext ()
+  {
+    Application.LoadLevel (Application.loadedLevel + 1);
+  }
+}
