@@ -10,7 +10,7 @@ public class Card : MonoBehaviour {
 		Sell,
 		SendUp,
 		SendDown,
-		Tap
+		Tap, Left, Right, Move, SwipeInvalidRight
 	}
 	
 	public enum Type

@@ -32,7 +32,7 @@ public class GameCenterManager : Singleton<GameCenterManager>
 
     public bool IsUserAuthenticated()
     {
-        return false;
+        return Social.localUser.authenticated;
     }
 
     public void ShowAchievementUI()

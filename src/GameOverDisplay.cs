@@ -49,10 +49,12 @@ public class GameOverDisplay : MonoBehaviour {
 	
 	void SetExplanationText(string text)
 	{
+		explanations.text = text;
 	}
 	
 	void LimitOfCardsReached()
 	{
+		SetExplanationText(I2.Loc.LocalizationManager.GetTermTranslation(burnoutText));
 	}
 	
 	void PlayerMadeTheWrongDecisiveChoice(bool userWasBuying, Card card)

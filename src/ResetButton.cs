@@ -1,6 +1,4 @@
 using UnityEngine;
-using tk2dRuntime.TileMap;
-using Blur;
 
 public class ResetButton : TouchButtonLogic {
 	

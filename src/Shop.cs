@@ -78,6 +78,8 @@ public class Shop : GameMenu
     {
 		if(!showRealMoneyAmount)
 			showRealMoneyAmount = true;
+		foreach(ShopItem item in items)
+			item.UpdateItem();
     }
 
     #region Callbacks

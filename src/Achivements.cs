@@ -1,0 +1,6 @@
+public enum Achivements
+{
+	BillionaireBoysClub,
+	Sexyllionaire,
+	Rank
+}

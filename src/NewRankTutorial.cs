@@ -1,0 +1,20 @@
+using UnityEngine;
+
+/// <summary>
+/// The new rank's paper, and the reset page it can lead to.
+/// </summary>
+public class NewRankTutorial : MonoBehaviour
+{
+	public GameObject paper;
+	public GameObject resetPage;
+
+	public void MoveOutPaper()
+	{
+		paper.SetActive(false);
+	}
+
+	public void ShowResetPage()
+	{
+		resetPage.SetActive(true);
+	}
+}
