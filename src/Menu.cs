@@ -125,7 +125,7 @@ public class Menu : MonoBehaviour
 
 		bool opening = !menuShown && !isClosing;
 		activePage = page;
-		selectPageCallback = callback;
+		selectPageCallback = callback == null ? null : RunOnce(callback);
 
 		if (hideButtons)
 		{
@@ -289,6 +289,21 @@ public class Menu : MonoBehaviour
 			backButtonPushed = true;
 			Singleton<BackButtonManager>.Instance.PushCallback(OnBackButtonPressed);
 		}
+	}
+
+	// The selection's callback runs once, and not after a newer selection replaced it.
+	Action RunOnce(Action callback)
+	{
+		Action once = null;
+		once = () =>
+		{
+			if (selectPageCallback == once)
+			{
+				selectPageCallback = null;
+				callback();
+			}
+		};
+		return once;
 	}
 
 	bool FirstPageDoesNotClose()

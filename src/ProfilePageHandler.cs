@@ -9,6 +9,25 @@ public class ProfilePageHandler : MonoBehaviour
 	public GameObject acceptPromotionButton;
 	public EndGameMagazine magazine;
 
+	void OnEnable()
+	{
+		Profile.JustFinishedGame.onPropertyValueChangedEvent += OnJustFinishedGame;
+	}
+
+	void OnDisable()
+	{
+		Profile.JustFinishedGame.onPropertyValueChangedEvent -= OnJustFinishedGame;
+	}
+
+	// The last promotion (accepted at rank 5) finishes the game: the profile reaches the end rank, 6.
+	void OnJustFinishedGame(PlayerDataProperty property)
+	{
+		if(Profile.justFinishedGame && Profile.rank == 5)
+		{
+			Profile.rank = 6;
+		}
+	}
+
 	void Update()
 	{
 		acceptPromotionButton.SetActive(Profile.rank < 6 && !Profile.justFinishedGame && Profile.moneyEarned >= Profile.nextPromotionLimit);

@@ -175,7 +175,7 @@ public class UpdateManager : MonoBehaviour
     {
       Profile.CreateNewProfile();
     }
-    PlayerData.currentSaveSlotID = 0;
+    PlayerData.currentSaveSlotID = PlayerData.saveSlotsIDs[0];
     UpdateBonusesTo1_1();
     UpdateEverythingElseTo1_1();
     Game.version = "1.1";

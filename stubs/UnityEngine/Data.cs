@@ -34,7 +34,7 @@ namespace UnityEngine
 			{
 				List<FieldInfo> own = new List<FieldInfo>();
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					if ((f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && (f.Attributes & FieldAttributes.NotSerialized) == 0 && Serializable(f.FieldType))
+					if ((f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && !f.IsDefined(typeof(NonSerializedAttribute), false) && Serializable(f.FieldType))
 						own.Add(f);
 				list.InsertRange(0, own);
 			}

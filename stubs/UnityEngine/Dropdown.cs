@@ -57,7 +57,7 @@ namespace UnityEngine.UI
 			get { return m_Value; }
 			set
 			{
-				if (value == m_Value || options.Count == 0)
+				if (options.Count == 0 || Mathf.Clamp(value, 0, options.Count - 1) == m_Value)
 					return;
 				m_Value = Mathf.Clamp(value, 0, options.Count - 1);
 				onValueChanged.Invoke(m_Value);

@@ -31,9 +31,9 @@ namespace UnityEngine
 
 		public static void Reset()
 		{
-			foreach (GameObject go in objects.Where(go => go.transform.parent == null).ToList())
-				go.DestroyNow();
-			objects.Clear();
+			while (objects.Count > 0)	// OnDestroy may make new objects
+				foreach (GameObject go in objects.Where(go => go.transform.parent == null).ToList())
+					go.DestroyNow();
 			coroutines.Clear();
 			invokes.Clear();
 			toDestroy.Clear();
@@ -48,7 +48,7 @@ namespace UnityEngine
 			PlayerPrefs.Load();
 		}
 
-		public static void MarkPrefab(GameObject go) { go.prefab = true; }
+		public static void MarkPrefab(GameObject go) { go.ChangeActive(() => go.prefab = true); }
 
 		public static void LoadFirstScene()
 		{

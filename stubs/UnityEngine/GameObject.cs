@@ -12,8 +12,8 @@ namespace UnityEngine
 		internal bool prefab;	// an asset: never active in the scene
 
 		public Transform transform { get; private set; }
+		public string tag { get; set; } = "Untagged";
 		public bool activeSelf { get; private set; } = true;
-		public GameObject gameObject { get { return this; } }
 
 		public GameObject() : this("New Game Object") { }
 
@@ -63,8 +63,8 @@ namespace UnityEngine
 		internal List<GameObject> Subtree()
 		{
 			List<GameObject> list = new List<GameObject> { this };
-			for (int i = 0; i < list.Count; i++)
-				list.AddRange(list[i].transform.children.Select(t => t.gameObject));
+			foreach (Transform child in transform.children)
+				list.AddRange(child.gameObject.Subtree());
 			return list;
 		}
 
@@ -107,7 +107,7 @@ namespace UnityEngine
 
 		internal GameObject CopyTree(Dictionary<Object, Object> map, Transform parent)
 		{
-			GameObject copy = new GameObject(name) { activeSelf = activeSelf };
+			GameObject copy = new GameObject(name) { activeSelf = activeSelf, tag = tag };
 			map[this] = copy;
 			map[transform] = copy.transform;
 			copy.transform.localPosition = transform.localPosition;
