@@ -312,6 +312,10 @@ public class Game : PlayerDataManager
 	public static void SetPlays(int value)
 	{
 		Get(Game.Property.Plays).intValue = value;
+		if(value == 0)
+		{
+			return; // a reset of the count (title screen, analytics) is no play
+		}
 		
 		Stats.totalPlays++;
 		if(Profile.rank <= 5)

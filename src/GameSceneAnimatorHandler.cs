@@ -44,6 +44,7 @@ public class GameSceneAnimatorHandler : LoadSceneTouchButton {
 			Singleton<SoundManager>.Instance.PlayMusic();
 		}
 		
+		Singleton<BackButtonManager>.Instance.PushCallback(OnBackButtonPressed);
 	}
 	
 	void OnEnable()

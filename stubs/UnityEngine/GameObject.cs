@@ -142,6 +142,7 @@ namespace UnityEngine
 
 		public Component GetComponent(Type type) { return components.FirstOrDefault(c => type.IsInstanceOfType(c) && c); }
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
+		public T[] GetComponents<T>() { return components.Where(c => c is T && c).Cast<T>().ToArray(); }
 
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
 		{
