@@ -78,7 +78,7 @@ public class Best : PlayerDataManager
 		{
 			if(!Plays.IsInPlayerDataPrefs() || plays > Profile.plays)
 			{
-				plays = property.intValue;
+				plays = Profile.plays;
 			}
 			
 			if(playTime < Profile.playTime)
