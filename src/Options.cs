@@ -35,7 +35,6 @@ public class Options : PlayerDataManager
 	public static int language
 	{
 		get{ return Get(Property.Language).intValue; }
-		set{ Get(Property.Language).intValue = value; }
 	}
 	
 	public static PlayerDataProperty Language
@@ -58,7 +57,6 @@ public class Options : PlayerDataManager
 	public static bool disableFX
 	{
 		get{ return Get(Property.DisableFX).boolValue; }
-		set{ Get(Property.DisableFX).boolValue = value; }
 	}
 	
 	public static bool happierGameOver

@@ -13,19 +13,6 @@ namespace UnityEngine.Advertisements
 
 	public static class Advertisement
 	{
-		public static bool isInitialized { get; private set; } = true;
-		public static bool isShowing { get { return false; } }
-
-		public static void Initialize(string gameId, bool testMode = false)
-		{
-			isInitialized = true;
-		}
-
-		public static bool IsReady(string placementId = null)
-		{
-			return isInitialized;
-		}
-
 		public static void Show(string placementId = null, ShowOptions showOptions = null)
 		{
 			Debug.Log("[ad] " + placementId);

@@ -7,7 +7,7 @@ namespace UnityEngine
 {
 	public enum RuntimePlatform { IPhonePlayer = 8, Android = 11 }
 
-	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+	public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
 
 	public enum SystemLanguage
 	{
@@ -17,7 +17,7 @@ namespace UnityEngine
 		Vietnamese, ChineseSimplified, ChineseTraditional, Unknown
 	}
 
-	public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation }
+	public enum ScreenOrientation { Portrait }
 
 	public static class Application
 	{
@@ -89,14 +89,14 @@ namespace UnityEngine
 
 	public struct Resolution
 	{
-		public int width, height, refreshRate;
+		public int width, height;
 	}
 
 	public static class Screen
 	{
 		public static int width { get { return 640; } }
 		public static int height { get { return 1136; } }
-		public static Resolution currentResolution { get { return new Resolution { width = width, height = height, refreshRate = 60 }; } }
+		public static Resolution currentResolution { get { return new Resolution { width = width, height = height }; } }
 		public static ScreenOrientation orientation { get; set; } = ScreenOrientation.Portrait;
 	}
 
@@ -116,7 +116,6 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { Console.WriteLine(message); }
-		public static void LogWarning(object message) { Console.WriteLine(message); }
 		public static void LogError(object message) { Console.WriteLine(message); }
 		public static void LogException(Exception exception) { Console.WriteLine(exception); }
 	}

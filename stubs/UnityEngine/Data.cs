@@ -138,11 +138,6 @@ namespace UnityEngine
 	{
 		readonly byte[] data;
 
-		public TextAsset(string text)
-		{
-			data = Encoding.UTF8.GetBytes(text ?? "");
-		}
-
 		public TextAsset(byte[] bytes)
 		{
 			data = bytes;

@@ -75,10 +75,5 @@ namespace UnityEngine.UI
 			foreach (string text in options)
 				this.options.Add(new OptionData(text));
 		}
-
-		public void AddOptions(List<OptionData> options)
-		{
-			this.options.AddRange(options);
-		}
 	}
 }

@@ -56,13 +56,6 @@ namespace UnityEngine
 			Step();
 		}
 
-		public static void Run(float seconds)
-		{
-			double end = now + seconds - frameTime / 2;
-			while (now < end && !quitRequested)
-				Step();
-		}
-
 		public static void Step()
 		{
 			now += frameTime;

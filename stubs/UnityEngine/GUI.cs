@@ -42,7 +42,7 @@ namespace UnityEngine
 
 	public static class GUI
 	{
-		public static GUISkin skin { get; set; } = new GUISkin();
+		public static GUISkin skin { get; } = new GUISkin();
 		public static Matrix4x4 matrix { get; set; } = Matrix4x4.identity;
 
 		// One keyboard and one field in the game: control names and focus change nothing here.

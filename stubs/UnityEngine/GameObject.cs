@@ -12,7 +12,6 @@ namespace UnityEngine
 		internal bool prefab;	// an asset: never active in the scene
 
 		public Transform transform { get; private set; }
-		public string tag { get; set; } = "Untagged";
 		public bool activeSelf { get; private set; } = true;
 
 		public GameObject() : this("New Game Object") { }
@@ -107,7 +106,7 @@ namespace UnityEngine
 
 		internal GameObject CopyTree(Dictionary<Object, Object> map, Transform parent)
 		{
-			GameObject copy = new GameObject(name) { activeSelf = activeSelf, tag = tag };
+			GameObject copy = new GameObject(name) { activeSelf = activeSelf };
 			map[this] = copy;
 			map[transform] = copy.transform;
 			copy.transform.localPosition = transform.localPosition;
@@ -142,7 +141,6 @@ namespace UnityEngine
 
 		public Component GetComponent(Type type) { return components.FirstOrDefault(c => type.IsInstanceOfType(c) && c); }
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
-		public T[] GetComponents<T>() { return components.Where(c => c is T && c).Cast<T>().ToArray(); }
 
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
 		{

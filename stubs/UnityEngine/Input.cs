@@ -3,22 +3,18 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum TouchPhase { Began, Moved, Ended, Canceled }
 
-	public enum KeyCode { None = 0, Escape = 27 }
+	public enum KeyCode { Escape = 27 }
 
 	public struct Touch
 	{
-		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
-		public Vector2 deltaPosition { get; set; }
 		public TouchPhase phase { get; set; }
 
 		public Touch(int fingerId, Vector2 position, Vector2 deltaPosition, TouchPhase phase)
 		{
-			this.fingerId = fingerId;
 			this.position = position;
-			this.deltaPosition = deltaPosition;
 			this.phase = phase;
 		}
 	}
@@ -32,7 +28,6 @@ namespace UnityEngine
 
 		public static Touch[] touches { get { return (Touch[])current.Clone(); } }
 		public static int touchCount { get { return current.Length; } }
-		public static Touch GetTouch(int index) { return current[index]; }
 		public static string inputString { get { return text; } }
 		public static bool GetKeyUp(KeyCode key) { return keysUp.Contains(key); }
 

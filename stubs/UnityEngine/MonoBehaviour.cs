@@ -27,8 +27,6 @@ namespace UnityEngine
 
 		public void StopCoroutine(IEnumerator routine) { Stop(c => c.routine == routine); }
 		public void StopCoroutine(string methodName) { Stop(c => c.methodName == methodName); }
-		public void StopCoroutine(Coroutine routine) { Stop(c => c == routine); }
-		public void StopAllCoroutines() { Stop(c => true); }
 
 		void Stop(System.Predicate<Coroutine> match)
 		{
@@ -43,6 +41,5 @@ namespace UnityEngine
 		}
 
 		public void CancelInvoke() { EngineHost.invokes.RemoveAll(i => ReferenceEquals(i.owner, this)); }
-		public void CancelInvoke(string methodName) { EngineHost.invokes.RemoveAll(i => ReferenceEquals(i.owner, this) && i.methodName == methodName); }
 	}
 }

@@ -33,18 +33,16 @@ namespace UnityEngine
 	{
 		public Texture2D texture { get; private set; }
 		public Rect rect { get; private set; }
-		public Vector2 pivot { get; private set; }
-		public float pixelsPerUnit { get; private set; }
 
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f)
 		{
-			return new Sprite { texture = texture, rect = rect, pivot = pivot, pixelsPerUnit = pixelsPerUnit };
+			return new Sprite { texture = texture, rect = rect };
 		}
 	}
 
-	public enum FilterMode { Point, Bilinear, Trilinear }
+	public enum FilterMode { Point, Bilinear }
 
-	public enum TextureFormat { ARGB32 = 5, RGB24 = 3, RGBA32 = 4 }
+	public enum TextureFormat { ARGB32 = 5 }
 
 	public class Texture : Object
 	{
@@ -147,7 +145,6 @@ namespace UnityEngine
 	{
 		float size = 5f;
 
-		public bool orthographic = true;
 		public float aspect { get { return (float)Screen.width / Screen.height; } }
 
 		public float orthographicSize
@@ -157,7 +154,6 @@ namespace UnityEngine
 				tk2dCamera tk = GetComponent<tk2dCamera>();
 				return tk != null ? Screen.height / 2f / tk.CameraSettings.orthographicPixelsPerMeter : size;
 			}
-			set { size = value; }
 		}
 
 		// The first enabled camera named "MainCamera" or "Main Camera", else the first enabled camera.
@@ -204,11 +200,6 @@ namespace UnityEngine
 		public Vector3 extents { get { return size * 0.5f; } }
 		public Vector3 min { get { return center - extents; } }
 		public Vector3 max { get { return center + extents; } }
-
-		public bool Contains(Vector3 point)
-		{
-			return point.x >= min.x && point.x <= max.x && point.y >= min.y && point.y <= max.y && point.z >= min.z && point.z <= max.z;
-		}
 	}
 
 	public class Collider2D : Behaviour

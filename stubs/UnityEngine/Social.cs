@@ -11,7 +11,6 @@ namespace UnityEngine.SocialPlatforms
 {
 	public interface IUserProfile
 	{
-		string userName { get; }
 		string id { get; }
 	}
 
@@ -112,7 +111,6 @@ namespace UnityEngine.SocialPlatforms.Impl
 {
 	public class LocalUser : ILocalUser
 	{
-		public string userName { get { return "Local player"; } }
 		public string id { get { return "0"; } }
 		public bool authenticated { get; private set; }
 

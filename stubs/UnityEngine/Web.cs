@@ -19,7 +19,6 @@ namespace UnityEngine
 
 		public WWW(string url)
 		{
-			this.url = url;
 			task = Task.Run(async () =>
 			{
 				try
@@ -44,10 +43,8 @@ namespace UnityEngine
 			});
 		}
 
-		public string url { get; private set; }
 		public bool isDone { get { return task.IsCompleted; } }
 		public string error { get { return failure; } }
-		public byte[] bytes { get { return data; } }
 		public string text { get { return System.Text.Encoding.UTF8.GetString(data); } }
 
 		public Texture2D texture
@@ -96,7 +93,6 @@ namespace UnityEngine.Networking
 		public string url { get; set; }
 		public string method { get; set; }
 		public bool isNetworkError { get; private set; }
-		public bool isHttpError { get { return responseCode >= 400; } }
 		public string error { get; private set; }
 		public long responseCode { get; private set; }
 		public bool isDone { get { return task != null && task.IsCompleted; } }
@@ -104,11 +100,6 @@ namespace UnityEngine.Networking
 		public static UnityWebRequest Put(string uri, byte[] bodyData)
 		{
 			return new UnityWebRequest { url = uri, method = "PUT", upload = bodyData };
-		}
-
-		public static UnityWebRequest Put(string uri, string bodyData)
-		{
-			return Put(uri, System.Text.Encoding.UTF8.GetBytes(bodyData));
 		}
 
 		public void SetRequestHeader(string name, string value)
