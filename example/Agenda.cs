@@ -27,7 +27,7 @@ class Agenda
 		menu.boxCollider = Collider(go, 6.4f, 11.4f);
 		menu.sounds = Clips("agenda-open", "agenda-open-and-flip", "page-turn", "pages-flip-two", "pages-flip-many", "pages-flip-lots",
 			"profile-selected", "agenda-close", "agenda-flip-and-close", "agenda-flip-close-shrink");
-		menu.googleStoreLink = "market://details?id=com.example.thefirm";
+		menu.googleStoreLink = "market://details?id=com.example.cardgame";
 		AgendaAnim anim = Add<AgendaAnim>(go);
 		anim.agenda = menu;
 		// ResetButton loads the title through these two (the agenda moves out); the opening clip's MoveIn lifts it a little.
@@ -43,7 +43,7 @@ class Agenda
 		Button<AgendaCover>("Cover", root, "Agenda", -2.2f, -4.9f, 1.6f, 0.8f).agenda = menu;
 
 		firstPage = Page<PageTurn>("FirstPage").gameObject;
-		Text("Title", firstPage.transform, "The Firm - agenda", 0, 3);
+		Text("Title", firstPage.transform, "Agenda", 0, 3);
 		Display("Profile", firstPage.transform, "Game", "CurrentSaveSlotID", "Profile #{0}", 0, 2.5f);
 		Display("Money", firstPage.transform, "Profile", "AvailableMoney", "Money: ${0}", 0, 2);
 		menu.firstPage = firstPage;
@@ -260,7 +260,7 @@ class Agenda
 		newsBanner = Renderer(SceneKit.Make("Banner", page.transform, 0, 2.5f));
 		CyrebexNewsPage link = Button<CyrebexNewsPage>("NewsLink", page.transform, "Read more", 0, 1, 2, 0.6f);
 		link.newsPage = page;
-		link.link = "http://news.example/thefirm";
+		link.link = "http://news.example/1";
 	}
 
 	FeedbackPage FeedbackPage()

@@ -18,7 +18,7 @@ public static class GameScene
 		GameObject managers = Make("GameManager");
 		GameManager gameManager = Add<GameManager>(managers);
 		gameManager.gameMode = demo ? GameManager.GameMode.Demo : GameManager.GameMode.Normal;
-		gameManager.musics = new AudioClip[] { null, Clip("music-the-firm", 60), Clip("music-a-happy-trader", 60),
+		gameManager.musics = new AudioClip[] { null, Clip("music-main", 60), Clip("music-a-happy-trader", 60),
 			Clip("music-christmas", 60), Clip("music-hyper-caffeine", 60) };
 		gameManager.gainDisplayPrefab = GainPrefab();
 		if (demo)

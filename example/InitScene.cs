@@ -24,9 +24,9 @@ static class InitScene
 		Add<LeaderboardConnectionChecking>(init);
 
 		// The studio logo: its clip plays the jingle at once.
-		GameObject logo = Make("IxvitorLogo");
-		Renderer(logo, "ixvitor-logo");
-		Add<IxvitorAnimationHandler>(logo).ixvitorIntroductionClip = Clip("ixvitor-intro", 2);
+		GameObject logo = Make("StudioLogo");
+		Renderer(logo, "studio-logo");
+		Add<IxvitorAnimationHandler>(logo).ixvitorIntroductionClip = Clip("studio-intro", 2);
 		Anim(logo, "Intro", "OnPlayAnimationSound", 0f).SetTrigger("Intro");
 	}
 }

@@ -35,7 +35,7 @@ static class TitleScene
 		Add<ScreenAdjustment>(title).camera = Camera.main.GetComponent<tk2dCamera>();
 		Add<ScaleForResolution>(title).scale = 0.9f;
 
-		tk2dTextMesh logo = Text("Logo", null, "THE FIRM", 0, 4);
+		tk2dTextMesh logo = Text("Logo", null, "TITLE", 0, 4);
 		Add<tk2dTextMeshAnimHelper>(logo.gameObject);
 		LoadSceneTouchButton start = Button<LoadSceneTouchButton>("Start", null, "Tap to start the day", 0, -3, 4, 1);
 		start.sceneToLoadName = "GameScene";
@@ -83,7 +83,7 @@ static class TitleScene
 
 		GameObject page = Make("MagazinePage", go.transform, 0, 0, -0.1f);
 		magazine.menuPages.Add(page);
-		Text("Headline", page.transform, "The new Chairman of the Firm!", 0, 3);
+		Text("Headline", page.transform, "The new Chairman!", 0, 3);
 		TouchToZoomButton zoom = Add<TouchToZoomButton>(Sprite("MagazineCover", page.transform, "magazine-cover").gameObject);
 		Collider(zoom.gameObject, 3, 4);
 		zoom.menu = magazine;

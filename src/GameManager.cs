@@ -29,7 +29,7 @@ public class GameManager : Singleton<GameManager>
 	public GameMode gameMode = GameMode.Normal;
 	public bool CPUIsPlaying;
 
-	// Music per Options.music (None, TheFirm, AHappyTrader, Christmas, HyperCaffeine).
+	// Music per Options.music (the index of Game.Music).
 	public AudioClip[] musics = new AudioClip[5];
 
 	// Panels shown while their state lasts.

@@ -166,7 +166,7 @@ public class JobTests
 			Application.LoadLevel("EndScene");
 			Kit.Do("wait 6", "tap Rate3");
 			Assert.Equal(3, Game.rating);
-			Assert.Contains("[url] market://details?id=com.example.thefirm", Kit.Do("tap RateGame"));
+			Assert.Contains("[url] market://details?id=com.example.cardgame", Kit.Do("tap RateGame"));
 			Kit.Do("tap WriteToUs", "wait 2");
 			string comment = LocalizationManager.GetTermTranslation("AGENDA - Ratings - Option 3");
 			Assert.Equal(comment, Kit.Text("FeedbackText"));
@@ -197,7 +197,7 @@ public class JobTests
 			Kit.Do("wait 1", "tap NewsButton", "wait 2");
 			Assert.False(Game.unreadNews);
 			Assert.Equal(100, Kit.Shown("NewsPage/Banner").GetComponent<SpriteRenderer>().sprite.texture.width);
-			Assert.Contains("[url] http://news.example/thefirm", Kit.Do("tap NewsLink"));
+			Assert.Contains("[url] http://news.example/1", Kit.Do("tap NewsLink"));
 		}
 	}
 
@@ -452,7 +452,7 @@ public class JobTests
 		Assert.False(Profile.justFinishedGame);
 		Assert.Equal("ProfilePage", Kit.Find<Shop>().activePage.name);
 		Kit.Do("wait 3");
-		Assert.Equal("The new Chairman of the Firm!", Kit.Text("MagazinePage/Headline"));
+		Assert.Equal("The new Chairman!", Kit.Text("MagazinePage/Headline"));
 		Assert.Contains("[scene] TitleScene", Kit.Do("key escape", "wait 10"));
 		Assert.Contains("theme-night", Kit.Sounds());
 	}

@@ -332,9 +332,9 @@ public class RuleTests
 		// A file that is no update file, a banner of another width, a news file that is no news file: no news.
 		string[] updates = { News.Update.Replace("IxvitorUpdateFile", "SomeOtherFile"), News.Update, News.Update };
 		for (int i = 0; i < 3; i++)
-			using (Server server = News.Serve(updates[i], i == 2 ? "/thefirm/news.other.txt" : "/thefirm/news.en.txt", i == 1 ? 120 : 100))
+			using (Server server = News.Serve(updates[i], i == 2 ? "/game/news.other.txt" : "/game/news.en.txt", i == 1 ? 120 : 100))
 			{
-				server.Text("/thefirm/news.en.txt", i == 2 ? News.Content.Replace("IxvitorNewsFile", "Nonsense") : News.Content);
+				server.Text("/game/news.en.txt", i == 2 ? News.Content.Replace("IxvitorNewsFile", "Nonsense") : News.Content);
 				Kit.Boot(save: Kit.Save());
 				Kit.WaitFor(o => server.requests.Count >= (i == 0 ? 1 : 3));
 				Kit.WaitFor(o => false, 40);
@@ -347,23 +347,23 @@ public class RuleTests
 	[Fact]
 	public void NewsFollowAMovedUpdateFileFallBackToEnglishAndWaitTheirDays()
 	{
-		string moved = News.Update.Replace("/thefirm/", "/thefirm2/");
+		string moved = News.Update.Replace("/game/", "/game2/");
 		using (Server server = News.Serve(moved))
 		{
-			server.Text("/thefirm2/update.txt", moved);
-			server.Text("/thefirm2/news.en-US.txt", News.Content);
-			server.files["/thefirm2/banner.png"] = server.files["/thefirm/banner.png"];
+			server.Text("/game2/update.txt", moved);
+			server.Text("/game2/news.en-US.txt", News.Content);
+			server.files["/game2/banner.png"] = server.files["/game/banner.png"];
 			string folder = Kit.Boot(save: Kit.Save());
 			Kit.WaitFor(o => Game.unreadNews);
-			Assert.Equal("http://updates.example/thefirm2/update.txt", Presets.updateUrl);
-			Assert.Equal(1, server.Count("/thefirm2/news.en.txt"));
+			Assert.Equal("http://updates.example/game2/update.txt", Presets.updateUrl);
+			Assert.Equal(1, server.Count("/game2/news.en.txt"));
 			Assert.Equal("Big news", Game.currentNews[(int)IxvitorWebUpdate.NewsFile.Headline]);
-			int checks = server.Count("/thefirm2/update.txt");
+			int checks = server.Count("/game2/update.txt");
 			Kit.Do("key escape", "wait 2");
 
 			Kit.Boot(folder);
 			Kit.WaitFor(o => false, 40);
-			Assert.Equal(checks, server.Count("/thefirm2/update.txt"));
+			Assert.Equal(checks, server.Count("/game2/update.txt"));
 			Assert.True(Game.unreadNews);
 			Assert.NotNull(Kit.Find<IxvitorWebUpdate>().bannerRenderer.sprite);
 		}

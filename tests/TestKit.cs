@@ -244,15 +244,15 @@ sealed class Server : IDisposable
 // The news files of the update host, as the studio serves them.
 static class News
 {
-	public const string Update = "IxvitorUpdateFile\nhttp://updates.example/thefirm/update.txt\n1\n2024-05-01\n1.2.3\nnews\nbanner\n";
+	public const string Update = "IxvitorUpdateFile\nhttp://updates.example/game/update.txt\n1\n2024-05-01\n1.2.3\nnews\nbanner\n";
 	public const string Content = "IxvitorNewsFile\n2024-05-01\nhttp://news.example/x\n#ff0000\nBig news\nSome content\nRead\n";
 
-	public static Server Serve(string update = Update, string newsPath = "/thefirm/news.en.txt", int bannerWidth = 100)
+	public static Server Serve(string update = Update, string newsPath = "/game/news.en.txt", int bannerWidth = 100)
 	{
 		Server server = new Server("updates.example");
-		server.Text("/thefirm/update.txt", update);
+		server.Text("/game/update.txt", update);
 		server.Text(newsPath, Content);
-		server.files["/thefirm/banner.png"] = new Texture2D(bannerWidth, 40).EncodeToPNG();
+		server.files["/game/banner.png"] = new Texture2D(bannerWidth, 40).EncodeToPNG();
 		return server;
 	}
 }
