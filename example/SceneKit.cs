@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 
-static class SceneKit
+public static class SceneKit
 {
 	// A new object under parent at local position (x, y, z); a lower z is in front (touches reach it first).
 	public static GameObject Make(string name, Transform parent = null, float x = 0, float y = 0, float z = 0)

@@ -572,7 +572,7 @@ public class JobTests
 		Assert.Equal(1.2f, shadow.transform.position.x, 3);
 		Assert.Equal(1.8f, shadow.transform.position.y, 3);
 
-		parent.sprite = Kit.Art("walk-1");
+		parent.sprite = SceneKit.BlankSprite("walk-1");
 		GameObject mecanim = new GameObject("Mecanim");
 		mecanim.SetActive(false);
 		mecanim.transform.SetParent(parent.transform);
@@ -581,7 +581,7 @@ public class JobTests
 		mecanim.AddComponent<Tk2dForMecanim>();
 		mecanim.SetActive(true);
 		parent.gameObject.SetActive(true);
-		parent.sprite = Kit.Art("walk-2");
+		parent.sprite = SceneKit.BlankSprite("walk-2");
 		Kit.Do("wait 0.1");
 		Assert.True(mesh.enabled);
 		Assert.False(parent.enabled);
@@ -653,10 +653,10 @@ public class JobTests
 		Assert.Equal(Vector3.one, Helper<CardsPileScale>("Pile", null).transform.localScale);
 
 		SpriteRenderer stock = Helper<SpriteRenderer>("Stock", null);
-		stock.sprite = Kit.Art("stock");
+		stock.sprite = SceneKit.BlankSprite("stock");
 		stock.gameObject.SetActive(false);
 		ColorBlindnessStock blind = stock.gameObject.AddComponent<ColorBlindnessStock>();
-		blind.colorblindnessCard = Kit.Art("stock_colorblindness");
+		blind.colorblindnessCard = SceneKit.BlankSprite("stock_colorblindness");
 		blind.graph = Helper<SpriteRenderer>("Graph", stock.transform);
 		stock.gameObject.SetActive(true);
 		Assert.Equal("stock_colorblindness", stock.sprite.name);
@@ -681,7 +681,7 @@ public class JobTests
 		System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(photo));
 		System.IO.File.WriteAllBytes(photo, new Texture2D(8, 8).EncodeToPNG());
 		SpriteRenderer picture = Helper<SpriteRenderer>("Picture", null);
-		picture.sprite = Kit.Art("placeholder");
+		picture.sprite = SceneKit.BlankSprite("placeholder");
 		picture.gameObject.SetActive(false);
 		picture.gameObject.AddComponent<SpriteJPG>().imagePath = "JPG/helper-photo";
 		picture.gameObject.SetActive(true);

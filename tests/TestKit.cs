@@ -17,7 +17,7 @@ static class Kit
 	// The game's fixed addresses (news updates, feedback) reach no server unless a test serves them.
 	public const string NoNetwork = "updates.example=http://127.0.0.1:9,api.feedback.example=http://127.0.0.1:9";
 
-	static readonly string root = Path.Combine(Path.GetTempPath(), "firm-tests-" + Environment.ProcessId);
+	static readonly string root = Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId);
 
 	static Kit()
 	{
@@ -161,14 +161,6 @@ static class Kit
 	public static string[] Sounds()
 	{
 		return UnityEngine.Object.FindObjectsOfType<AudioSource>().Where(s => s.isPlaying && s.clip != null).Select(s => s.clip.name).ToArray();
-	}
-
-	// A blank 4x4 sprite with that name (art a scene would hold).
-	public static Sprite Art(string name)
-	{
-		Sprite sprite = Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), new Vector2(0.5f, 0.5f));
-		sprite.name = name;
-		return sprite;
 	}
 
 	public static T Find<T>() where T : UnityEngine.Object

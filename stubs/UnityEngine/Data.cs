@@ -14,15 +14,10 @@ namespace UnityEngine
 	{
 		public static string ToJson(object obj)
 		{
-			return ToJson(obj, false);
-		}
-
-		public static string ToJson(object obj, bool prettyPrint)
-		{
 			if (obj == null)
 				return "";
 			StringBuilder sb = new StringBuilder();
-			WriteObject(sb, obj, prettyPrint, 0);
+			WriteObject(sb, obj);
 			return sb.ToString();
 		}
 
@@ -51,25 +46,22 @@ namespace UnityEngine
 				|| (t.IsValueType && t.Namespace == "UnityEngine");
 		}
 
-		static void WriteObject(StringBuilder sb, object obj, bool pretty, int depth)
+		static void WriteObject(StringBuilder sb, object obj)
 		{
 			sb.Append('{');
 			bool first = true;
 			foreach (FieldInfo f in Fields(obj.GetType()))
 			{
 				sb.Append(first ? "" : ",");
-				NewLine(sb, pretty, depth + 1);
 				WriteString(sb, f.Name);
-				sb.Append(pretty ? ": " : ":");
-				WriteValue(sb, f.GetValue(obj), f.FieldType, pretty, depth + 1);
+				sb.Append(':');
+				WriteValue(sb, f.GetValue(obj), f.FieldType);
 				first = false;
 			}
-			if (!first)
-				NewLine(sb, pretty, depth);
 			sb.Append('}');
 		}
 
-		static void WriteValue(StringBuilder sb, object value, Type type, bool pretty, int depth)
+		static void WriteValue(StringBuilder sb, object value, Type type)
 		{
 			if (type == typeof(string))
 				WriteString(sb, (string)value ?? "");
@@ -91,21 +83,12 @@ namespace UnityEngine
 				foreach (object item in (IEnumerable)value ?? new object[0])
 				{
 					sb.Append(i++ > 0 ? "," : "");
-					NewLine(sb, pretty, depth + 1);
-					WriteValue(sb, item, element, pretty, depth + 1);
+					WriteValue(sb, item, element);
 				}
-				if (i > 0)
-					NewLine(sb, pretty, depth);
 				sb.Append(']');
 			}
 			else // Unity never writes null for a serializable class: a missing one is written with its default values.
-				WriteObject(sb, value ?? RuntimeHelpers.GetUninitializedObject(type), pretty, depth);
-		}
-
-		static void NewLine(StringBuilder sb, bool pretty, int depth)
-		{
-			if (pretty)
-				sb.Append('\n').Append(' ', 4 * depth);
+				WriteObject(sb, value ?? RuntimeHelpers.GetUninitializedObject(type));
 		}
 
 		static void WriteString(StringBuilder sb, string s)
