@@ -291,7 +291,8 @@ public class Menu : MonoBehaviour
 		}
 	}
 
-	// The selection's callback runs once, and not after a newer selection replaced it.
+	// The selection's callback runs once, and not after a newer selection replaced it: GameMenu ends a page turn
+	// twice when the frame times add up to the turn time exactly (its check is elapsedTime <= currentFlipTime).
 	Action RunOnce(Action callback)
 	{
 		Action once = null;
