@@ -240,6 +240,13 @@ class Agenda
 		GameObject language = Text("Language", page, "Language", 0, -0.8f).gameObject;
 		Add<UnityEngine.UI.Dropdown>(language);
 		Add<I2.Loc.SetLanguageDropdown>(language);
+		// An option a language of Presets.languages after the system one: unchecked, the system language again.
+		foreach (string name in I2.Loc.LocalizationManager.GetAllLanguages())
+		{
+			int index = System.Array.IndexOf(Presets.languages, I2.Loc.LocalizationManager.GetLanguageCode(name));
+			if (index > 0)
+				Option<GameOption>(name, page, "Options", "Language", -0.8f - 0.55f * index).checkedValue = index;
+		}
 		Shows(Button<ActivateDebugMode>("DebugMode", page, "", 0, -2.5f, 2, 0.6f), "Game", "DebugMode", "v1.2.3 ({0})");
 	}
 
@@ -260,7 +267,7 @@ class Agenda
 		newsBanner = Renderer(SceneKit.Make("Banner", page.transform, 0, 2.5f));
 		CyrebexNewsPage link = Button<CyrebexNewsPage>("NewsLink", page.transform, "Read more", 0, 1, 2, 0.6f);
 		link.newsPage = page;
-		link.link = "http://news.example/1";
+		link.link = "http://news.example/latest";
 	}
 
 	FeedbackPage FeedbackPage()

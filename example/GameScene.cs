@@ -332,14 +332,22 @@ public static class GameScene
 		OfficeAmbient ambient)
 	{
 		GameObject bar = Make("Bonuses", scene, 0, -3.8f);
-		Anim(bar);
+		// Its clips slide the bar in at State 1 and out at State 0: here its row is shown, and in reach, only while in.
+		GameObject row = Make("BonusRow", bar.transform);
+		Animator slide = Anim(bar);
+		slide.AddClipEvent("State", 1, "OnClipSwitch", 0);
+		slide.AddClipEvent("State", 0, "OnClipSwitchBack", 0);
+		Add<ClipSwitch>(bar).shown.Add(row);
+		// The bar starts out: its State 0 clip plays once the row's items are awake.
+		slide.SetInteger("State", 1);
+		slide.SetInteger("State", 0);
 		ScaleForResolution scale = Add<ScaleForResolution>(bar);
 		scale.objectsToScale = new List<Transform> { bar.transform };
 		scale.scale = 0.9f;
 		BonusesManager manager = Add<BonusesManager>(bar);
 		manager.gameScene = handler;
-		manager.bonusBackgroundLeft = Renderer(Make("BonusBackgroundLeft", bar.transform, -1.8f, 0), "bonus-background-left");
-		manager.bonusBackgroundRight = Renderer(Make("BonusBackgroundRight", bar.transform, 1.8f, 0), "bonus-background-right");
+		manager.bonusBackgroundLeft = Renderer(Make("BonusBackgroundLeft", row.transform, -1.8f, 0), "bonus-background-left");
+		manager.bonusBackgroundRight = Renderer(Make("BonusBackgroundRight", row.transform, 1.8f, 0), "bonus-background-right");
 
 		GameObject square = Make("BonusScreenEffect", null, 0, 0, -0.8f);
 		Renderer(square, "white-square").color = Color.clear;
@@ -348,10 +356,11 @@ public static class GameScene
 		Add<BonusScreenEffectHandler>(square);
 		Prefab(square);
 
-		CardBonus cards = Item<CardBonus>("CardBonus", bar.transform, -1.8f, 0, Bonus.Cards, square);
+		CardBonus cards = Item<CardBonus>("CardBonus", row.transform, -1.8f, 0, Bonus.Cards, square);
 		Text("Label", cards.transform, "Blue cards", 0, -0.3f);
 		cards.transformSound = Clip("card-transform");
 		cards.isOnTheLeft = true;
+		cards.minRankToUse = 3; // the shop sells it from rank 3
 		cards.coolDownTimes = Times(2.5f);
 
 		BribeBonus bribe = Continue<BribeBonus>("Bribe", bar.transform, -0.3f, Bonus.Continue, "Bribe the boss", square, gameOver, ambient);

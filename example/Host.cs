@@ -93,9 +93,9 @@ public static class Host
 		}
 	}
 
-	static void Touch(Vector2 position, Vector2 delta, TouchPhase phase)
+	static void Touch(Vector2 position, TouchPhase phase)
 	{
-		Input.SetTouches(new Touch(0, position, delta, phase));
+		Input.SetTouches(new Touch { position = position, phase = phase });
 		Frames(1);
 	}
 
@@ -113,8 +113,8 @@ public static class Host
 			if (c.transform.position.z < front.transform.position.z)
 				front = c;
 		Vector2 screen = Camera.main.WorldToScreenPoint(centre);
-		Touch(screen, Vector2.zero, TouchPhase.Began);
-		Touch(screen, Vector2.zero, TouchPhase.Ended);
+		Touch(screen, TouchPhase.Began);
+		Touch(screen, TouchPhase.Ended);
 		Frames(3);
 		return front == box ? "" : name + " is behind " + front.name + "\n";
 	}
@@ -131,14 +131,14 @@ public static class Host
 			default: return Help;
 		}
 		Vector2 position = new Vector2(Screen.width / 2f, Screen.height / 2f);
-		Touch(position, Vector2.zero, TouchPhase.Began);
+		Touch(position, TouchPhase.Began);
 		for (int i = 0; i < 2; i++)
 		{
 			position += step;
-			Touch(position, step, TouchPhase.Moved);
+			Touch(position, TouchPhase.Moved);
 		}
 		position += step;
-		Touch(position, step, TouchPhase.Ended);
+		Touch(position, TouchPhase.Ended);
 		Frames(3);
 		return "";
 	}

@@ -28,12 +28,15 @@ static class TitleScene
 		ClipSwitch toNight = Add<ClipSwitch>(title);
 		toNight.shown.Add(scenery.NightScene);
 		toNight.hidden.Add(scenery.morningScene);
-		Add<Tk2dForMecanim>(Sprite("Trader", scenery.morningScene.transform, "trader", 0, -1).gameObject);
+		// The trader's clips set the sprite of its SpriteRenderer; its tk2d sprite below draws that sprite instead.
+		SpriteRenderer trader = Renderer(Make("Trader", scenery.morningScene.transform, 0, -1), "trader");
+		GameObject traderSprite = Sprite("TraderSprite", trader.transform, "trader").gameObject;
+		traderSprite.AddComponent<MeshRenderer>();
+		Add<Tk2dForMecanim>(traderSprite);
 		Move cloud = Add<Move>(Renderer(Make("Cloud", scenery.morningScene.transform, -2, 3), "cloud").gameObject);
 		cloud.direction = new Vector3(1, 0, 0);
 		cloud.speed = 0.05f;
 		Add<ScreenAdjustment>(title).camera = Camera.main.GetComponent<tk2dCamera>();
-		Add<ScaleForResolution>(title).scale = 0.9f;
 
 		tk2dTextMesh logo = Text("Logo", null, "TITLE", 0, 4);
 		Add<tk2dTextMeshAnimHelper>(logo.gameObject);

@@ -10,7 +10,11 @@ public class Card : MonoBehaviour {
 		Sell,
 		SendUp,
 		SendDown,
-		Tap, Left, Right, Move, SwipeInvalidRight
+		Tap,
+		Left,
+		Right,
+		Move,
+		SwipeInvalidRight
 	}
 	
 	public enum Type

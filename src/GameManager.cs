@@ -224,7 +224,6 @@ public class GameManager : Singleton<GameManager>
 			Profile.highScore = Game.currentScore;
 			Game.scoreForLeaderBoard = Game.currentScore;
 		}
-		Profile.lastScore = Game.currentScore;
 
 		PlayerDataPrefs.Save();
 	}

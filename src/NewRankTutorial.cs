@@ -11,6 +11,7 @@ public class NewRankTutorial : MonoBehaviour
 	public void MoveOutPaper()
 	{
 		paper.SetActive(false);
+		resetPage.SetActive(false);
 	}
 
 	public void ShowResetPage()

@@ -91,8 +91,8 @@ public class PlayerExample : PlayerDataManager {
         EndGameScore.onPropertyValueChangedEvent += OnEndGameScoreChanged;
 
         // On enable/disable we stop/start our coroutine in case we have Run Always And Forever disabled
-        StopCoroutine(UpdatePlayTime());
-        StartCoroutine(UpdatePlayTime());
+        StopCoroutine("UpdatePlayTime");
+        StartCoroutine("UpdatePlayTime");
     }
 
     void OnDisable() {
@@ -100,7 +100,7 @@ public class PlayerExample : PlayerDataManager {
         EndGameScore.onPropertyValueChangedEvent -= OnEndGameScoreChanged;
 
         // On enable/disable we stop/start our coroutine in case we have Run Always And Forever disabled
-        StopCoroutine(UpdatePlayTime());
+        StopCoroutine("UpdatePlayTime");
     }
 
     // Update play time property. Every second this coroutine adds +1 to play time property.

@@ -51,7 +51,7 @@ public class UpdateManager : MonoBehaviour
   void UpdateWithRemoteDate()
   {
     string date = RemoteSettings.GetString("AchievementDateLimitForAds", "2017.12.30");
-    achievementDateLimitForAds = Convert.ToDateTime(date);
+    achievementDateLimitForAds = DateTime.ParseExact(date, "yyyy.MM.dd", System.Globalization.CultureInfo.InvariantCulture);
   }
 
   bool HasToBeUpdated ()

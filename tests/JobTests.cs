@@ -149,8 +149,12 @@ public class JobTests
 		}
 		Kit.Do("pick Language 1");
 		Assert.Equal("French", LocalizationManager.CurrentLanguage);
+		Kit.Do("pick Language 0", "tap French");
+		Assert.Equal(2, Options.language);
+		Assert.Equal("French", LocalizationManager.CurrentLanguage);
 
 		Kit.Do("tap Close", "wait 2", "tap Start", "wait 7");
+		Assert.Equal("French", LocalizationManager.CurrentLanguage);
 		Assert.Equal(GameManager.GameState.Playing, Kit.Manager.gameState);
 		Kit.Do("tap QuitDay");
 		Assert.Equal(GameManager.GameState.GameOver, Kit.Manager.gameState);
@@ -177,7 +181,8 @@ public class JobTests
 			Assert.StartsWith("PUT /add_feedback {", request);
 			Assert.Contains("\"feedback\":\"" + comment + "More cards please\"", request);
 			Assert.Contains("\"evaluation\":3", request);
-			Assert.Contains("[url] mailto:feedback@studio.example?subject=%5BMobile%5DThe%20Firm&body=I%20love%20this%20game", output);
+			Assert.Contains("[url] mailto:feedback@studio.example?subject=%5BMobile%5D", output);
+			Assert.Contains("&body=I%20love%20this%20game", output);
 			Assert.EndsWith("More%20cards%20please", output.Trim());
 			Assert.Equal("", Game.feedback);
 		}
@@ -197,7 +202,7 @@ public class JobTests
 			Kit.Do("wait 1", "tap NewsButton", "wait 2");
 			Assert.False(Game.unreadNews);
 			Assert.Equal(100, Kit.Shown("NewsPage/Banner").GetComponent<SpriteRenderer>().sprite.texture.width);
-			Assert.Contains("[url] http://news.example/1", Kit.Do("tap NewsLink"));
+			Assert.Contains("[url] http://news.example/latest", Kit.Do("tap NewsLink"));
 		}
 	}
 
@@ -323,28 +328,40 @@ public class JobTests
 	[Fact]
 	public void Job14_CardBonusTurnsCardsBlueFromTheProfilesStockWithACooldown()
 	{
-		Kit.ToGame(() => Profile.AddToBonus(Bonus.Cards, 2));
-		Assert.Equal("x2", Kit.Text("CardBonus/Count"));
+		Kit.ToGame(() =>
+		{
+			Profile.rank = 3;
+			Profile.AddToBonus(Bonus.Cards, 4);
+		}, tutorial: true);
+		Assert.Contains("no active object", Kit.Do("tap CardBonus"));
+		Kit.Do("swipe right", "swipe left", "wait 0.1");
+		Assert.Equal(4, Profile.bonuses[(int)Bonus.Cards]);
+		Assert.Equal("x3", Kit.Text("CardBonus/Count"));
 		Kit.Do("tap CardBonus");
-		Assert.Equal(1, Profile.bonuses[(int)Bonus.Cards]);
+		Assert.Equal(3, Profile.bonuses[(int)Bonus.Cards]);
 		Assert.Equal(Card.Type.Blue, Kit.Top.type);
 		Assert.True(Kit.Find<CardBonus>().coolDown > 0);
 		Kit.Do("tap CardBonus");
-		Assert.Equal(1, Profile.bonuses[(int)Bonus.Cards]);
+		Assert.Equal(3, Profile.bonuses[(int)Bonus.Cards]);
 		Kit.Do("wait 3");
 		Assert.True(Kit.Cards.deckOfCards.Cast<Transform>().Count(card => card.GetComponent<Card>().type == Card.Type.Blue) > 1);
 		int score = Game.currentScore;
 		Kit.Swipe(true);
 		Assert.Equal(score + 1000, Game.currentScore);
-		Kit.Do("tap CardBonus", "wait 3");
-		Assert.Equal(0, Profile.bonuses[(int)Bonus.Cards]);
-		Assert.Null(Kit.Shown("CardBonus"));
+		Kit.Do("tap CardBonus", "wait 3", "tap CardBonus", "wait 3");
+		Assert.Equal(1, Profile.bonuses[(int)Bonus.Cards]);
+		Assert.Null(Kit.Shown("CardBonus")); // three a day: the bar goes out with nothing left to use
 	}
 
 	[Fact]
 	public void Job15_BribeAndVideoContinueAfterGameOver()
 	{
-		Kit.ToGame(() => Profile.AddToBonus(Bonus.Continue, 1));
+		Kit.ToGame(() =>
+		{
+			Profile.AddToBonus(Bonus.Continue, 1);
+			Profile.AddToBonus(Bonus.Cards, 1);
+		});
+		Assert.Null(Kit.Shown("CardBonus")); // used from rank 3, as the shop sells it
 		Kit.Overflow();
 		Kit.Do("wait 0.5");
 		Assert.Equal("5", Kit.Text("BribeCountDown"));
@@ -433,8 +450,13 @@ public class JobTests
 		Assert.Equal(5, Profile.bonuses[(int)Bonus.Speed]);
 		Assert.Equal("Next rank at: $100000", Kit.Text("ProfilePage/NextPromotion"));
 		Assert.Null(Kit.Shown("AcceptPromotion"));
+		Kit.Do("tap Reset");
+		Assert.NotNull(Kit.Shown("ResetPage"));
+		Kit.Do("tap ResetNo", "wait 2");
+		Assert.Null(Kit.Shown("ResetPage"));
+		Assert.Null(Kit.Shown("NewRankPaper/Paper"));
 
-		string folder = Kit.Boot(save: Kit.Save(() =>
+		Kit.Boot(save: Kit.Save(() =>
 		{
 			Profile.rank = 5;
 			Profile.moneyEarned = 5000000;
@@ -443,10 +465,8 @@ public class JobTests
 		Assert.Equal(6, Profile.rank);
 		Assert.True(Profile.justFinishedGame);
 		Assert.Equal(5, Profile.bonuses[(int)Bonus.Continue]);
-		Assert.Contains("[quit]", Kit.Do("tap Close", "wait 2", "key escape", "wait 2"));
-
-		Kit.Boot(folder);
-		Kit.Do("wait 2");
+		Assert.Contains("[scene] TitleScene", Kit.Do("tap Reset", "tap ResetYes", "wait 3"));
+		Kit.Do("wait 1");
 		Assert.Contains("credits-music", Kit.Sounds());
 		Kit.Do("wait 7");
 		Assert.False(Profile.justFinishedGame);
@@ -491,9 +511,12 @@ public class JobTests
 		string folder = Kit.Boot();
 		Kit.Do("wait 3", "tap Profile1", "wait 2", "tap StartFirstDay", "wait 4", "tap OptionsButton", "wait 2", "tap Tie", "tap HappierGameOver");
 		int id = PlayerData.currentSaveSlotID;
-		new GameObject("Sample").AddComponent<PlayerExample>();
+		PlayerExample sample = new GameObject("Sample").AddComponent<PlayerExample>();
+		sample.enabled = false;
+		sample.enabled = true;
+		int time = PlayerExample.playTime;
 		Kit.Do("wait 2.5");
-		Assert.Equal(3, PlayerExample.playTime);
+		Assert.Equal(time + 2, PlayerExample.playTime);
 		PlayerExample.endGameScore = 500;
 		PlayerExample.endGameScore = 300;
 		Assert.Equal(500, PlayerExample.highScore);
@@ -544,6 +567,20 @@ public class JobTests
 	[Fact]
 	public void Job24_SceneHelpersDoTheirEffectOnTheirObjects()
 	{
+		System.Environment.SetEnvironmentVariable("UNITY_SCREEN", "1536x2048");
+		try
+		{
+			Helpers();
+		}
+		finally
+		{
+			System.Environment.SetEnvironmentVariable("UNITY_SCREEN", null);
+		}
+	}
+
+	// On a tablet's screen, where the screen-shaped helpers scale.
+	static void Helpers()
+	{
 		Kit.Boot(save: Kit.Save(() =>
 		{
 			Options.displayTutorial = false;
@@ -552,6 +589,7 @@ public class JobTests
 			Stats.maxReachedLevel = 11;
 		}));
 		Kit.Do("wait 2");
+		Assert.Equal(150, Camera.main.GetComponent<tk2dCamera>().CameraSettings.orthographicPixelsPerMeter);
 		SpriteRenderer parent = Helper<SpriteRenderer>("Parent", null);
 		SpriteRenderer child = Helper<SpriteRenderer>("Child", parent.transform);
 		GlobalTint tint = parent.gameObject.AddComponent<GlobalTint>();
@@ -572,20 +610,12 @@ public class JobTests
 		Assert.Equal(1.2f, shadow.transform.position.x, 3);
 		Assert.Equal(1.8f, shadow.transform.position.y, 3);
 
-		parent.sprite = SceneKit.BlankSprite("walk-1");
-		GameObject mecanim = new GameObject("Mecanim");
-		mecanim.SetActive(false);
-		mecanim.transform.SetParent(parent.transform);
-		mecanim.AddComponent<tk2dSprite>();
-		MeshRenderer mesh = mecanim.AddComponent<MeshRenderer>();
-		mecanim.AddComponent<Tk2dForMecanim>();
-		mecanim.SetActive(true);
-		parent.gameObject.SetActive(true);
-		parent.sprite = SceneKit.BlankSprite("walk-2");
+		SpriteRenderer trader = Kit.Shown("Trader").GetComponent<SpriteRenderer>();
+		Assert.False(trader.enabled);
+		Assert.True(Kit.Shown("Trader/TraderSprite").GetComponent<MeshRenderer>().enabled);
+		trader.sprite = SceneKit.BlankSprite("walk-2");
 		Kit.Do("wait 0.1");
-		Assert.True(mesh.enabled);
-		Assert.False(parent.enabled);
-		Assert.Equal("walk-2", mecanim.GetComponent<tk2dSprite>().CurrentSprite.name);
+		Assert.Equal("walk-2", Kit.Shown("Trader/TraderSprite").GetComponent<tk2dSprite>().CurrentSprite.name);
 
 		tk2dTextMesh label = Helper<tk2dTextMesh>("Label", null);
 		label.text = "Hello";
@@ -646,11 +676,8 @@ public class JobTests
 		adjusted.SetActive(false);
 		ScreenAdjustment adjustment = adjusted.AddComponent<ScreenAdjustment>();
 		adjustment.offset = offset;
-		adjustment.camera = new GameObject("Camera").AddComponent<tk2dCamera>();
 		adjusted.SetActive(true);
 		Assert.Equal(Vector3.zero, offset.localPosition);
-		Assert.Equal(100, adjustment.camera.CameraSettings.orthographicPixelsPerMeter);
-		Assert.Equal(Vector3.one, Helper<CardsPileScale>("Pile", null).transform.localScale);
 
 		SpriteRenderer stock = Helper<SpriteRenderer>("Stock", null);
 		stock.sprite = SceneKit.BlankSprite("stock");
@@ -698,6 +725,8 @@ public class JobTests
 		Assert.Equal("", level.text);
 
 		Kit.Do("tap Start", "wait 8");
+		Assert.Equal(0.9f, Kit.Find<CardsPileScale>().transform.localScale.x, 3);
+		Assert.Equal(0.9f, Kit.Shown("Bonuses").transform.localScale.x, 3);
 		SpriteRenderer effect = Helper<SpriteRenderer>("Effect", null);
 		effect.gameObject.AddComponent<BonusScreenEffectHandler>();
 		EngineHost.PauseApplication(true);

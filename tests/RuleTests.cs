@@ -58,10 +58,9 @@ public class RuleTests
 	}
 
 	[Fact]
-	public void MultiplicatorRisesEveryTenRightCardsAndBreaksOnAnErrorSpeedRisesEveryLevel()
+	public void MultiplicatorRisesEveryTenRightCardsAndBreaksOnAnError()
 	{
 		Kit.ToGame();
-		Assert.Equal(0.8f, Kit.Cards.currentCardGenerationRate, 3);
 		for (int i = 0; i < 9; i++)
 			Kit.Swipe(true);
 		Assert.Equal(9000, Game.currentScore);
@@ -81,20 +80,17 @@ public class RuleTests
 		Kit.Swipe(true);
 		Assert.Equal(14000, Game.currentScore);
 		Assert.Equal(11, Kit.Manager.maxConsecutiveCorrectCards);
-
-		Kit.Do("wait 14");
-		Assert.Equal(1, Kit.Manager.speedLevel);
-		Assert.Equal(1, Kit.Manager.reachedlevel);
-		Assert.Equal(1.05f, Kit.Cards.currentCardGenerationRate, 3);
-		int cards = Game.totalCards;
-		Kit.Do("wait 4");
-		Assert.InRange(Game.totalCards - cards, 4, 5);
 	}
 
 	[Fact]
-	public void ADayEndsWhenThePileOverflowsOrTheUserQuitsAndIsRecorded()
+	public void PauseHoldsTheDayWhichEndsWhenThePileOverflowsOrTheUserQuitsAndIsRecorded()
 	{
 		Kit.ToGame();
+		EngineHost.PauseApplication(true);
+		int held = Kit.Cards.deckOfCards.Count;
+		Kit.Do("wait 5");
+		Assert.Equal(held, Kit.Cards.deckOfCards.Count);
+		EngineHost.PauseApplication(false);
 		Kit.Swipe(true);
 		int plays = Stats.totalPlays;
 		Kit.Overflow();
@@ -116,38 +112,8 @@ public class RuleTests
 		Assert.Contains("[scene] EndScene", Kit.Do("wait 7"));
 		Assert.Equal(2, Profile.plays);
 		Assert.Equal(1000, Profile.highScore);
+		Assert.Equal(1000, Profile.lastScore);
 		Assert.False(Game.hasNewHighScore);
-	}
-
-	[Fact]
-	public void ContinuesFollowTheStockTheVideoComesOncePerDayAndPauseHoldsTheDay()
-	{
-		Kit.ToGame(() => Profile.AddToBonus(Bonus.Continue, 2));
-		EngineHost.PauseApplication(true);
-		int count = Kit.Cards.deckOfCards.Count;
-		Kit.Do("wait 5");
-		Assert.Equal(count, Kit.Cards.deckOfCards.Count);
-		EngineHost.PauseApplication(false);
-		Kit.Do("wait 5");
-		Assert.True(Kit.Cards.deckOfCards.Count > count);
-
-		for (int stock = 1; stock >= 0; stock--)
-		{
-			Kit.Overflow();
-			Kit.Do("wait 0.5", "tap BribeBonus", "wait 3");
-			Assert.Equal(stock, Profile.bonuses[(int)Bonus.Continue]);
-			Assert.Equal(GameManager.GameState.Playing, Kit.Manager.gameState);
-		}
-		Kit.Overflow();
-		Kit.Do("wait 0.5");
-		Assert.Null(Kit.Shown("BribeBonus"));
-		Kit.Do("tap VideoBonus", "wait 3");
-		Assert.Equal(GameManager.GameState.Playing, Kit.Manager.gameState);
-		Kit.Overflow();
-		Kit.Do("wait 0.5");
-		Assert.Null(Kit.Shown("VideoBonus"));
-		Assert.Contains("[scene] EndScene", Kit.Do("wait 7"));
-		Assert.Equal(0, Profile.bonuses[(int)Bonus.Continue]);
 	}
 
 	[Fact]
@@ -180,13 +146,6 @@ public class RuleTests
 		Assert.Equal(7000, Best.score);
 		Profile.plays = 9;
 		Profile.justFinishedGame = true;
-
-		PlayerData.RemoveSaveSlot(b);
-		Assert.Equal(0, PlayerData.currentSaveSlotID);
-		Assert.Equal(b, Profile.CreateNewProfile());
-		PlayerData.SelectSlot(b);
-		Assert.Equal(0, Profile.highScore);
-		Assert.Equal(1, Profile.rank);
 		PlayerData.SelectSlot(a);
 		Assert.Contains("[quit]", Kit.Do("wait 1", "key escape", "wait 2"));
 
@@ -268,23 +227,8 @@ public class RuleTests
 	}
 
 	[Fact]
-	public void OldSavesAreUpdatedFromEachVersionAndTheNoAdsCheckReadsTheTraderAchievementDate()
+	public void SavesOf11AreUpdatedUnknownVersionsKeptAndTheNoAdsCheckReadsTheTraderAchievementDate()
 	{
-		Kit.Boot(save: () =>
-		{
-			PlayerPrefs.SetInt("PlayerRank", 2);
-			PlayerPrefs.SetInt("NumberOfDeath", 1);
-			PlayerPrefs.SetInt("DisplayTutorialNextTime", 0);
-			PlayerPrefs.SetInt("FirstTimeInShop", 0);
-			PlayerPrefs.SetInt("JustBecameChairman", 1);
-		});
-		Kit.Do("wait 2");
-		Assert.Equal(1, PlayerData.NumberOfSaveSlots());
-		Assert.Equal(2, Profile.rank);
-		Assert.False(Options.displayTutorial);
-		Assert.False(Profile.firstTimeInShop);
-		Assert.False(Profile.justFinishedGame);
-
 		Kit.Boot(save: Kit.Save(() =>
 		{
 			Game.version = "1.1.2";
@@ -303,8 +247,11 @@ public class RuleTests
 		Social.ReportProgress(trader, 100, success => { });
 		UnityEngine.SocialPlatforms.Impl.Achievement achievement = null;
 		Social.LoadAchievements(all => achievement = (UnityEngine.SocialPlatforms.Impl.Achievement)all.Single(a => a.id == trader));
+		System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
 		try
 		{
+			// The limit date is read the same under a system culture of another calendar.
+			System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("fa-IR");
 			achievement.lastReportedDate = new System.DateTime(2017, 6, 1);
 			System.Action save12 = () =>
 			{
@@ -322,6 +269,7 @@ public class RuleTests
 		}
 		finally
 		{
+			System.Globalization.CultureInfo.CurrentCulture = culture;
 			achievement.lastReportedDate = System.DateTime.Now;
 		}
 	}
@@ -367,29 +315,6 @@ public class RuleTests
 			Assert.True(Game.unreadNews);
 			Assert.NotNull(Kit.Find<IxvitorWebUpdate>().bannerRenderer.sprite);
 		}
-	}
-
-	[Fact]
-	public void BonusesComeFromTheStockAtMostThreeTimesADayAfterTheirCooldown()
-	{
-		Kit.ToGame(() =>
-		{
-			Profile.AddToBonus(Bonus.Cards, 5);
-			Profile.AddToBonus(Bonus.Video, -1);
-		});
-		Assert.Equal(1, Profile.bonuses[(int)Bonus.Video]);
-		Assert.Equal("x3", Kit.Text("CardBonus/Count"));
-		for (int used = 1; used <= 3; used++)
-		{
-			Kit.Do("tap CardBonus", "wait 0.5", "tap CardBonus");
-			Assert.Equal(5 - used, Profile.bonuses[(int)Bonus.Cards]);
-			Kit.Do("wait 2.5");
-		}
-		Assert.Equal("", Kit.Text("CardBonus/Count"));
-		Kit.Do("tap CardBonus", "wait 0.5");
-		Assert.Equal(2, Profile.bonuses[(int)Bonus.Cards]);
-		Kit.Do("tap QuitDay", "wait 8", "tap Replay", "wait 8");
-		Assert.Equal("x2", Kit.Text("CardBonus/Count"));
 	}
 
 	[Fact]

@@ -10,11 +10,11 @@ namespace I2.Loc
 	{
 		public string Name;
 		public string Code;
-		public byte Flags;
 
+		// Every language of the terms file is enabled.
 		public bool IsEnabled()
 		{
-			return (Flags & 1) == 0;
+			return true;
 		}
 	}
 
@@ -83,7 +83,7 @@ namespace I2.Loc
 			set
 			{
 				foreach (LanguageData language in AllLanguages())
-					if (language.Code == value && language.IsEnabled())
+					if (language.Code == value)
 					{
 						SetLanguageAndCode(language.Name, language.Code);
 						return;
@@ -109,16 +109,16 @@ namespace I2.Loc
 		{
 			List<string> names = new List<string>();
 			foreach (LanguageData language in AllLanguages())
-				if ((!SkipDisabled || language.IsEnabled()) && !names.Contains(language.Name))
+				if (!names.Contains(language.Name))
 					names.Add(language.Name);
 			return names;
 		}
 
-		// The name of the enabled language that matches, or "" when none does.
+		// The name of the language that matches, or "" when none does.
 		public static string GetSupportedLanguage(string Language)
 		{
 			foreach (LanguageData language in AllLanguages())
-				if (language.IsEnabled() && string.Equals(language.Name, Language, StringComparison.OrdinalIgnoreCase))
+				if (string.Equals(language.Name, Language, StringComparison.OrdinalIgnoreCase))
 					return language.Name;
 			return "";
 		}

@@ -23,7 +23,11 @@ namespace UnityEngine
 	{
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 		public static bool isPlaying { get { return true; } }
-		public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
+		// From the machine's network state.
+		public static NetworkReachability internetReachability
+		{
+			get { return System.Net.NetworkInformation.NetworkInterface.GetIsNetworkAvailable() ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable; }
+		}
 		public static int targetFrameRate { get; set; } = -1;
 		public static int loadedLevel { get; internal set; }
 		public static string loadedLevelName { get; internal set; } = "";
@@ -94,10 +98,16 @@ namespace UnityEngine
 
 	public static class Screen
 	{
-		public static int width { get { return 640; } }
-		public static int height { get { return 1136; } }
+		// UNITY_SCREEN: "WIDTHxHEIGHT" in pixels (default 640x1136).
+		public static int width { get { return Size(0); } }
+		public static int height { get { return Size(1); } }
 		public static Resolution currentResolution { get { return new Resolution { width = width, height = height }; } }
 		public static ScreenOrientation orientation { get; set; } = ScreenOrientation.Portrait;
+
+		static int Size(int index)
+		{
+			return int.Parse((Environment.GetEnvironmentVariable("UNITY_SCREEN") ?? "640x1136").Split('x')[index]);
+		}
 	}
 
 	public static class SystemInfo

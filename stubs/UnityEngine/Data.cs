@@ -1,7 +1,5 @@
 // Stand-in for the Unity engine's data helpers (UnityEngine): JsonUtility.ToJson, TextAsset, Resources.Load, RemoteSettings.
 using System;
-using System.Collections;
-using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Reflection;
@@ -12,83 +10,25 @@ namespace UnityEngine
 {
 	public static class JsonUtility
 	{
+		// The public fields, in order: strings, ints and [Serializable] classes (a null one written with its defaults, as
+		// Unity does).
 		public static string ToJson(object obj)
 		{
-			if (obj == null)
-				return "";
-			StringBuilder sb = new StringBuilder();
-			WriteObject(sb, obj);
-			return sb.ToString();
-		}
-
-		// Public fields and [SerializeField] ones, base class first, as Unity's serializer writes them.
-		static List<FieldInfo> Fields(Type type)
-		{
-			List<FieldInfo> list = new List<FieldInfo>();
-			for (Type t = type; t != null && t != typeof(object) && t != typeof(ValueType); t = t.BaseType)
+			StringBuilder sb = new StringBuilder("{");
+			foreach (FieldInfo f in obj.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
 			{
-				List<FieldInfo> own = new List<FieldInfo>();
-				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					if ((f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && !f.IsDefined(typeof(NonSerializedAttribute), false) && Serializable(f.FieldType))
-						own.Add(f);
-				list.InsertRange(0, own);
-			}
-			return list;
-		}
-
-		static bool Serializable(Type t)
-		{
-			if (t.IsArray)
-				return Serializable(t.GetElementType());
-			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
-				return Serializable(t.GetGenericArguments()[0]);
-			return t.IsPrimitive || t.IsEnum || t == typeof(string) || t.IsDefined(typeof(SerializableAttribute), false)
-				|| (t.IsValueType && t.Namespace == "UnityEngine");
-		}
-
-		static void WriteObject(StringBuilder sb, object obj)
-		{
-			sb.Append('{');
-			bool first = true;
-			foreach (FieldInfo f in Fields(obj.GetType()))
-			{
-				sb.Append(first ? "" : ",");
+				sb.Append(sb.Length > 1 ? "," : "");
 				WriteString(sb, f.Name);
 				sb.Append(':');
-				WriteValue(sb, f.GetValue(obj), f.FieldType);
-				first = false;
+				object value = f.GetValue(obj);
+				if (f.FieldType == typeof(string))
+					WriteString(sb, (string)value ?? "");
+				else if (f.FieldType == typeof(int))
+					sb.Append(((int)value).ToString(CultureInfo.InvariantCulture));
+				else
+					sb.Append(ToJson(value ?? RuntimeHelpers.GetUninitializedObject(f.FieldType)));
 			}
-			sb.Append('}');
-		}
-
-		static void WriteValue(StringBuilder sb, object value, Type type)
-		{
-			if (type == typeof(string))
-				WriteString(sb, (string)value ?? "");
-			else if (type == typeof(bool))
-				sb.Append((bool)value ? "true" : "false");
-			else if (type.IsEnum)
-				sb.Append(Convert.ToInt64(value).ToString(CultureInfo.InvariantCulture));
-			else if (type == typeof(float))
-				sb.Append(((float)value).ToString("R", CultureInfo.InvariantCulture));
-			else if (type == typeof(double))
-				sb.Append(((double)value).ToString("R", CultureInfo.InvariantCulture));
-			else if (type.IsPrimitive)
-				sb.Append(Convert.ToString(value, CultureInfo.InvariantCulture));
-			else if (type.IsArray || typeof(IList).IsAssignableFrom(type))
-			{
-				Type element = type.IsArray ? type.GetElementType() : type.GetGenericArguments()[0];
-				sb.Append('[');
-				int i = 0;
-				foreach (object item in (IEnumerable)value ?? new object[0])
-				{
-					sb.Append(i++ > 0 ? "," : "");
-					WriteValue(sb, item, element);
-				}
-				sb.Append(']');
-			}
-			else // Unity never writes null for a serializable class: a missing one is written with its default values.
-				WriteObject(sb, value ?? RuntimeHelpers.GetUninitializedObject(type));
+			return sb.Append('}').ToString();
 		}
 
 		static void WriteString(StringBuilder sb, string s)

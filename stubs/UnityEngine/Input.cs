@@ -11,12 +11,6 @@ namespace UnityEngine
 	{
 		public Vector2 position { get; set; }
 		public TouchPhase phase { get; set; }
-
-		public Touch(int fingerId, Vector2 position, Vector2 deltaPosition, TouchPhase phase)
-		{
-			this.position = position;
-			this.phase = phase;
-		}
 	}
 
 	public static class Input

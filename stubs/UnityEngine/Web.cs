@@ -94,7 +94,6 @@ namespace UnityEngine.Networking
 		public string method { get; set; }
 		public bool isNetworkError { get; private set; }
 		public string error { get; private set; }
-		public long responseCode { get; private set; }
 		public bool isDone { get { return task != null && task.IsCompleted; } }
 
 		public static UnityWebRequest Put(string uri, byte[] bodyData)
@@ -123,9 +122,8 @@ namespace UnityEngine.Networking
 						}
 					using (HttpResponseMessage response = await client.SendAsync(request))
 					{
-						responseCode = (long)response.StatusCode;
 						if (!response.IsSuccessStatusCode)
-							error = "HTTP/1.1 " + responseCode + " " + response.ReasonPhrase;
+							error = "HTTP/1.1 " + (int)response.StatusCode + " " + response.ReasonPhrase;
 					}
 				}
 				catch (Exception e)
