@@ -174,7 +174,7 @@ public abstract class BonusItem : TouchButtonLogic {
 	public void StopEffect() {
 		if(effectScreen != null) {
 			effectScreen.enabled = false;
-			Destroy(effectScreen);
+			Destroy(effectScreen.gameObject);
 			effectScreen = null;
 		}
 

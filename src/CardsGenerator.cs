@@ -105,7 +105,7 @@ public class CardsGenerator : MonoBehaviour {
 		if(numberOfSocietiesToChange > 0) {
 			for (int i = 0; i < numberOfSocietiesToChange; i++)
 			{
-				Society society = blueCardSocieties[UnityEngine.Random.Range(0, blueCardSocieties.Count)] as Society;
+				Society society = blueCardSocieties[UnityEngine.Random.Range(0, blueCardSocieties.Count - i)] as Society;
 				society.mustBuy = !society.mustBuy;
 				blueCardSocieties.Remove(society);
 				blueCardSocieties.Add(society);
@@ -305,7 +305,7 @@ public class CardsGenerator : MonoBehaviour {
 		
 		var rand = cardType != Card.Type.Blue ? UnityEngine.Random.Range(0f,1f) : 0f;
 		// list of new society is over
-		rand = gameManager.speedLevel >= minLevelBeforeBlues && cardType != Card.Type.Blue ? 1f : rand;
+		rand = gameManager.speedLevel < minLevelBeforeBlues && cardType != Card.Type.Blue ? 1f : rand;
 		
 		var societyName = GetNewSocietyName(rand);
 		

@@ -168,9 +168,9 @@ public class CardsManager : Singleton<CardsManager>
 	{
 		if(Options.disableFX == false)
 		{
-			StopCoroutine (MovePile(1));
+			StopCoroutine ("MovePile");
 			cardGenerator.cardsParent.localPosition = Vector3.zero;
-			StartCoroutine(MovePile (numberOfCards));
+			StartCoroutine("MovePile", numberOfCards);
 		}
 	}
 	
@@ -213,6 +213,7 @@ public class CardsManager : Singleton<CardsManager>
 		deckOfCards[0] = InitNewCard();
 		// organizing the cards in the proper way
 		CorrectZBufferForCardsDisplay();
+		CheckTopCard();
 	}
 	
 	public Card GetTopCard()

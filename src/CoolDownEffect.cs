@@ -23,12 +23,14 @@ public class CoolDownEffect : MonoBehaviour {
 		cooldownTexture.SetPixels32(originalSprite.texture.GetPixels32());
 		cooldownTexture.Apply();
 		spriteRenderer.sprite = Sprite.Create(cooldownTexture, spriteRenderer.sprite.rect, new Vector2(.5f, .5f));
-		// Setting this redraws the full normally tinted icon whenever the stored value differed.
-		progress = 1;
+		// Draws the full normally tinted icon on the fresh copy.
 		_progress = 1;
+		ApplyCoolDownEffect();
 	}
 
 	void OnDisable() {
+		Destroy(spriteRenderer.sprite);
+		Destroy(cooldownTexture);
 		spriteRenderer.sprite = originalSprite;
 	}
 

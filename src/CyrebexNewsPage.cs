@@ -13,7 +13,7 @@ public class CyrebexNewsPage : TouchButtonLogic
 
 	void OnDisable()
 	{
-		newsPage.onChangeDisplayCallback = OnChangeDisplay;		
+		newsPage.onChangeDisplayCallback = null;		
 	}
 
 	void OnChangeDisplay()

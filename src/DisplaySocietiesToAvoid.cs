@@ -12,7 +12,7 @@ public class DisplaySocietiesToAvoid : MonoBehaviour {
 			if (society.mustBuy && buyTextMeshes.Length > buy) {
 				buyTextMeshes[buy].text = society.name;
 				buy++;
-			} else if (skipTextMeshes.Length > skip) {
+			} else if (!society.mustBuy && skipTextMeshes.Length > skip) {
 				skipTextMeshes[skip].text = society.name;
 				skip++;
 			}

@@ -19,7 +19,7 @@ public class GainDisplay : MonoBehaviour {
 	}
 	
 	public string MoneyToString (int money) {
-		return money > 0 ? "+$" + money : "-$" + -money;
+		return money >= 0 ? "+$" + money : "-$" + -money;
 	}
 
 	public void SetBonus (string bonusName) {

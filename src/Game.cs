@@ -275,7 +275,7 @@ public class Game : PlayerDataManager
 		{ 
 			float retValue = -1f;
 			string systemInfo = SystemInfo.operatingSystem.Replace("iPhone OS ", string.Empty);
-			float.TryParse(systemInfo.Substring(0, 1), out retValue);
+			float.TryParse(systemInfo.Split('.')[0], out retValue);
 			
 			return retValue;
 		}

@@ -176,7 +176,7 @@ public class GameMenu : Menu {
 
 		string jsonData = data.ToJson();
 
-		byte [] putData = System.Text.Encoding.ASCII.GetBytes(jsonData.ToCharArray());
+		byte [] putData = System.Text.Encoding.UTF8.GetBytes(jsonData.ToCharArray());
 
 		using (UnityEngine.Networking.UnityWebRequest www = UnityEngine.Networking.UnityWebRequest.Put("http://api.feedback.example/add_feedback", putData)) {
 			www.SetRequestHeader("Content-Type", "application/json");
@@ -196,7 +196,7 @@ public class GameMenu : Menu {
 	}
 
 	public void RateGame () {
-		Application.OpenURL(googleStoreLink);
+		Application.OpenURL(Application.platform == RuntimePlatform.IPhonePlayer ? iOSStoreLink : googleStoreLink);
 	}
 
 	protected override void Awake () {

@@ -86,7 +86,7 @@ public class GoldBonus : MonoBehaviour {
 		transformedCardsCount = 0;
 		passedGold = 0; // we wait for all cards to be swiped+the transformation to be applyed to see if another gold batch is needed
 		deskLightScreen.PlayGoldBonusColor();
-		while(transformedCardsCount < numberOfCardsToTransformInGold || (autoSwipe && passedGold < numberOfCardsToTransformInGold) )
+		while(bonusIsActive && (transformedCardsCount < numberOfCardsToTransformInGold || (autoSwipe && passedGold < numberOfCardsToTransformInGold)) )
 		{
 			TransformNextCard();
 

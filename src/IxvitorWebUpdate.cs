@@ -254,9 +254,11 @@ public class IxvitorWebUpdate : MonoBehaviour
 	
 	protected bool UpdateNewsBanner()
 	{
-		if (webNewsBanner.texture.width == 100) {
-			Texture2D texture = new Texture2D (webNewsBanner.texture.width, webNewsBanner.texture.height);
-			texture.SetPixels32(webNewsBanner.texture.GetPixels32());
+		Texture2D downloaded = webNewsBanner.texture;
+		if (downloaded.width == 100) {
+			Texture2D texture = new Texture2D (downloaded.width, downloaded.height);
+			texture.SetPixels32(downloaded.GetPixels32());
+			Destroy(downloaded);
 			texture.filterMode = FilterMode.Point;
 			texture.Apply (false);
 			SaveBannerInFile(texture);

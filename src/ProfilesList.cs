@@ -83,7 +83,7 @@ public class ProfilesList : PageTurn
 	private void SelectProfile(int saveSlotIndex)
 	{
 		int newSelectedID = saveSlotIndex < PlayerData.saveSlotsIDs.Count ? PlayerData.saveSlotsIDs[saveSlotIndex] : -1;
-		if(profileSelectedID != 0)
+		if(profileSelectedID != 0 && animatedProfile != null)
 			animatedProfile.SetInteger("State", 0);
 
 		profileSelectedID = newSelectedID;

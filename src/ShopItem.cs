@@ -95,7 +95,7 @@ public class ShopItem : TouchButtonLogic
     {
         if (IsTooExpensive() || !CanBeBought()) return;
 
-        Profile.moneySpent += GetActualPrice();
+        if (!itemIsFree) Profile.moneySpent += GetActualPrice();
         if (Profile.moneySpent > Profile.moneyEarned) Profile.moneySpent = Profile.moneyEarned;
         if(!isUpgrade){
 			Singleton<SoundManager>.Instance.PlayVfx(Singleton<SoundManager>.Instance.buyClip);

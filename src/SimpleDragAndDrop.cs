@@ -82,8 +82,8 @@ public class SimpleDragAndDrop : MonoBehaviour
     {
         if (onTouchOpacityAmountOffset != 0 && opacitySpriteRenderer != null)
         {
-            opacitySpriteRenderer.color = new Color(opacitySpriteRenderer.color.r, opacitySpriteRenderer.color.r,
-                                                    opacitySpriteRenderer.color.r, opacitySpriteRenderer.color.a - onTouchOpacityAmountOffset);
+            opacitySpriteRenderer.color = new Color(opacitySpriteRenderer.color.r, opacitySpriteRenderer.color.g,
+                                                    opacitySpriteRenderer.color.b, opacitySpriteRenderer.color.a - onTouchOpacityAmountOffset);
         }
     }
 
@@ -91,8 +91,8 @@ public class SimpleDragAndDrop : MonoBehaviour
     {
         if (onTouchOpacityAmountOffset != 0 && opacitySpriteRenderer != null)
         {
-            opacitySpriteRenderer.color = new Color(opacitySpriteRenderer.color.r, opacitySpriteRenderer.color.r,
-                                                    opacitySpriteRenderer.color.r, opacitySpriteRenderer.color.a + onTouchOpacityAmountOffset);
+            opacitySpriteRenderer.color = new Color(opacitySpriteRenderer.color.r, opacitySpriteRenderer.color.g,
+                                                    opacitySpriteRenderer.color.b, opacitySpriteRenderer.color.a + onTouchOpacityAmountOffset);
         }
     }
 
@@ -190,9 +190,10 @@ public class SimpleDragAndDrop : MonoBehaviour
                                           !lockVerticalMovement ? -movementDelta.y * touchFactor : 0,
                                           0);
             newPos = GetClampedPositionInAllowedZone(newPos);
+            Vector3 movement = newPos - transform.localPosition;
             transform.localPosition = newPos;
 
-            SendDraggedEvent(transform.localPosition - newPos);
+            SendDraggedEvent(movement);
         }
     }
 

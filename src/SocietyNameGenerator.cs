@@ -54,8 +54,8 @@ public class SocietyNameGenerator : MonoBehaviour {
 	
 	void ConvertPlainTextToArray()
 	{
-		societyName = societyNamePlainText.Split('\n');
-		suffix = suffixPlainText.Split('\n');
+		societyName = societyNamePlainText.Split(new char[]{'\n'}, System.StringSplitOptions.RemoveEmptyEntries);
+		suffix = suffixPlainText.Split(new char[]{'\n'}, System.StringSplitOptions.RemoveEmptyEntries);
 	}
 	
 	public void Update () {

@@ -36,6 +36,8 @@ public class SpriteJPG : MonoBehaviour {
 			TextAsset textAsset = Resources.Load (GetFullImagePath (), typeof(TextAsset)) as TextAsset;
 			if(textAsset != null) {
 				Debug.Log ("File found!");
+				if(spriteRenderer.sprite != baseSprite) Destroy(spriteRenderer.sprite);
+				Destroy(imageTexture);
 				imageTexture = new Texture2D(10,10);
 				imageTexture.LoadImage (textAsset.bytes);
 				

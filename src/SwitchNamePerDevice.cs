@@ -8,6 +8,6 @@ public class SwitchNamePerDevice : MonoBehaviour
 
     void OnEnable()
     {
-		label.text = androidLabel;
+		label.text = Application.platform == RuntimePlatform.IPhonePlayer ? iosLabel : androidLabel;
     }
 }

@@ -64,7 +64,9 @@ public class TitleSceneAnimatorHandler : LoadSceneTouchButton
     if (Options.music != 0)
     {
       Singleton<SoundManager>.Instance.musicClip = themesMusics [Profile.theme];
-      Singleton<SoundManager>.Instance.PlayMusic();
+      // During the credits the theme waits for OnCreditsEnded.
+      if (!Profile.justFinishedGame)
+        Singleton<SoundManager>.Instance.PlayMusic();
     }
   }
 	

@@ -26,6 +26,7 @@ public class TutorialOptions : TouchButtonLogic
 
   void UpdateLabel ()
   {
+    label = isChecked() ? checkedLabel : uncheckedLabel;
     labelTextMesh.text = (isChecked() ? "[X] " : "[ ] ") + label;
   }
 

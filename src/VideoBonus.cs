@@ -64,8 +64,10 @@ public class VideoBonus : BribeBonus
 			base.UseBonus ();
 		} else {
 			// Only a failed ad shows the warning; a skipped one just resumes the countdown.
-			if (result == ShowResult.Failed)
+			if (result == ShowResult.Failed) {
+				clickedOnBonus = false;
 				DisplayNoConnection ();
+			}
 			bonuses.gameScene.FadeToNextScene (0, false);
 			continueBonus.countDown.enabled = true;
 			continueBonus.Enable ();

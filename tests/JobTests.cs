@@ -174,16 +174,16 @@ public class JobTests
 			Kit.Do("tap WriteToUs", "wait 2");
 			string comment = LocalizationManager.GetTermTranslation("AGENDA - Ratings - Option 3");
 			Assert.Equal(comment, Kit.Text("FeedbackText"));
-			Kit.Do("type More cards please");
-			Assert.Equal(comment + "More cards please", Game.feedback);
+			Kit.Do("type Café, more cards please");
+			Assert.Equal(comment + "Café, more cards please", Game.feedback);
 			string output = Kit.Do("tap Send") + Kit.WaitFor(o => o.Contains("[url]"));
 			string request = server.requests.Single();
 			Assert.StartsWith("PUT /add_feedback {", request);
-			Assert.Contains("\"feedback\":\"" + comment + "More cards please\"", request);
+			Assert.Contains("\"feedback\":\"" + comment + "Café, more cards please\"", request);
 			Assert.Contains("\"evaluation\":3", request);
 			Assert.Contains("[url] mailto:feedback@studio.example?subject=%5BMobile%5D", output);
 			Assert.Contains("&body=I%20love%20this%20game", output);
-			Assert.EndsWith("More%20cards%20please", output.Trim());
+			Assert.EndsWith("more%20cards%20please", output.Trim());
 			Assert.Equal("", Game.feedback);
 		}
 	}
@@ -237,9 +237,13 @@ public class JobTests
 		Assert.Equal(1000, Profile.moneySpent);
 		Assert.Equal(59000, Profile.availableMoney);
 		Assert.Equal("Money: $59000", Kit.Text("ShopPage/Money"));
+		Kit.Shown("ShopPage/Speed").GetComponent<ShopItem>().itemIsFree = true;
+		Kit.Do("tap Speed");
+		Assert.Equal(2, Profile.bonuses[(int)Bonus.Speed]);
+		Assert.Equal(1000, Profile.moneySpent);
 		Kit.Do("tap Upgrade");
 		Assert.Equal(51000, Profile.moneySpent);
-		Assert.Equal(1, Profile.bonuses[(int)Bonus.Speed]);
+		Assert.Equal(2, Profile.bonuses[(int)Bonus.Speed]);
 		Assert.Contains("new-rank", Kit.Sounds());
 	}
 
@@ -275,7 +279,18 @@ public class JobTests
 		Kit.Do("swipe left");
 		Assert.Equal(GameManager.GameState.Playing, Kit.Manager.gameState);
 		Assert.True(Kit.Cards.deckOfCards.Count >= 3);
+		// The dragged card reports its moves, which add up to the drop's, and keeps its tint's colour.
+		SimpleDragAndDrop drag = Kit.Top.GetComponent<SimpleDragAndDrop>();
+		drag.opacitySpriteRenderer = new GameObject("Tint").AddComponent<SpriteRenderer>();
+		drag.opacitySpriteRenderer.color = new Color(1, 0.5f, 0.25f, 1);
+		drag.onTouchOpacityAmountOffset = 0.5f;
+		float dragged = 0, dropped = 0;
+		drag.onDraggedEvent += (card, movement) => dragged += movement.x;
+		drag.onDropEvent += movement => dropped = movement.x;
 		Kit.Swipe(true);
+		Assert.NotEqual(0, dropped);
+		Assert.Equal(dropped, dragged, 3);
+		Assert.Equal(new Color(1, 0.5f, 0.25f, 1), drag.opacitySpriteRenderer.color);
 		Assert.Equal(1000, Game.currentScore);
 		Assert.Equal("+$1000  ", Kit.Text("GainText"));
 		Kit.Swipe(false);
@@ -295,22 +310,38 @@ public class JobTests
 		Assert.Equal(GameManager.GameState.GameOver, Kit.Manager.gameState);
 		Kit.Do("wait 1");
 		Assert.Equal("The pile of cards grew too high: burnout!", Kit.Text("GameOverContent/Explanation"));
+
+		// Random blue cards only come from minLevelBeforeBlues on.
+		CardsGenerator generator = Kit.Cards.cardGenerator;
+		foreach (int level in new[] { generator.minLevelBeforeBlues - 1, generator.minLevelBeforeBlues })
+		{
+			Kit.Manager.speedLevel = level;
+			bool blue = false;
+			for (int i = 0; i < 60; i++)
+			{
+				generator.SetCard(Kit.Top, Card.Action.Buy, Card.Type.Green);
+				blue |= Kit.Top.type == Card.Type.Blue;
+			}
+			Assert.Equal(level == generator.minLevelBeforeBlues, blue);
+		}
+
+		// The society names survive a round trip through plain text.
+		SocietyNameGenerator names = generator.societyNameGenerator;
+		string[] societies = names.societyName;
+		names.convertToPlainText = true;
+		names.Update();
+		names.convertToArray = true;
+		names.Update();
+		Assert.Equal(societies, names.societyName);
 	}
 
 	[Fact]
 	public void Job13_GoldCardsComeAfterARunGoByThemselvesThenThePileIsCleared()
 	{
 		Kit.ToGame();
-		for (int i = 0; i < 15; i++)
-			Kit.Swipe(true);
+		int gold = GoldAfterARun(15);
 		Assert.Equal(15, Kit.Manager.consecutiveCorrectCards);
-		bool gold = false;
-		for (int i = 0; i < 10 && !gold; i++)
-		{
-			Kit.Do("wait 0.1");
-			gold = Kit.Cards.deckOfCards.Cast<Transform>().Any(card => card.GetComponent<Card>().type == Card.Type.Gold);
-		}
-		Assert.True(gold);
+		Assert.True(gold > 0);
 		Assert.Equal("card-gold", Kit.Cards.deckOfCards.Cast<Transform>().Select(card => card.GetComponent<Card>())
 			.First(card => card.type == Card.Type.Gold).backgroundRenderer.CurrentSprite.name);
 		Assert.Equal(Card.Type.Gold, Kit.Top.type);
@@ -323,6 +354,24 @@ public class JobTests
 		Assert.Equal(25, Kit.Manager.consecutiveCorrectCards);
 		Assert.Equal(score + 4 * 2000 + 6 * 3000, Game.currentScore); // x2 up to 19 right cards in a row, x3 from 20
 		Assert.DoesNotContain(Kit.Cards.deckOfCards.Cast<Transform>(), card => card.GetComponent<Card>().type != Card.Type.Gold);
+		Kit.Do("wait 2");
+		Assert.Equal(gold, GoldAfterARun(25)); // the next bonus, at the same pace
+	}
+
+	// Swipes right cards until a run of that many, the last one on a pile of 12; the gold cards 0.25 s later.
+	static int GoldAfterARun(int run)
+	{
+		for (int right = 1; right < run; right++)
+		{
+			while (Kit.Cards.deckOfCards.Count < 2 || Kit.Top.type == Card.Type.Gold)
+				Kit.Do(Kit.Cards.deckOfCards.Count < 2 ? "wait 0.1" : "swipe right");
+			Kit.Swipe(true);
+		}
+		while (Kit.Cards.deckOfCards.Count < 12)
+			Kit.Do("wait 0.1");
+		Kit.Swipe(true);
+		Kit.Do("wait 0.25");
+		return Kit.Cards.deckOfCards.Cast<Transform>().Count(card => card.GetComponent<Card>().type == Card.Type.Gold);
 	}
 
 	[Fact]
@@ -337,6 +386,14 @@ public class JobTests
 		Kit.Do("swipe right", "swipe left", "wait 0.1");
 		Assert.Equal(4, Profile.bonuses[(int)Bonus.Cards]);
 		Assert.Equal("x3", Kit.Text("CardBonus/Count"));
+		// Each enabling draws the sweep on a copy of the icon, released on disabling.
+		CoolDownEffect effect = Kit.Find<CardBonus>().GetComponent<CoolDownEffect>();
+		Sprite copy = effect.GetComponent<SpriteRenderer>().sprite;
+		Texture2D texture = copy.texture;
+		effect.enabled = false;
+		effect.enabled = true;
+		Kit.Do("wait 0.1");
+		Assert.True(copy == null && texture == null);
 		Kit.Do("tap CardBonus");
 		Assert.Equal(3, Profile.bonuses[(int)Bonus.Cards]);
 		Assert.Equal(Card.Type.Blue, Kit.Top.type);
