@@ -232,24 +232,24 @@ public class CardsGenerator : MonoBehaviour {
 			correctCardsSinceLastGold = 0;
 		}
 		
-		bool hasReachedMinimumCorrectLeftSwipesBeforeGold = gameManager.consecutiveCorrectCards - correctCardsSinceLastGold >= minCorrectCardsBeforeGold;
+		bool hasReachedMinimumCorrectCardsBeforeGold = gameManager.consecutiveCorrectCards - correctCardsSinceLastGold >= minCorrectCardsBeforeGold;
 		
 		
-		if(hasReachedMinimumCorrectLeftSwipesBeforeGold)
+		if(hasReachedMinimumCorrectCardsBeforeGold)
 		{
 			correctCardsSinceLastGold = gameManager.consecutiveCorrectCards;
 		}
 		
-		return hasReachedMinimumCorrectLeftSwipesBeforeGold;
+		return hasReachedMinimumCorrectCardsBeforeGold;
 	}
 	
 	
 	void AddToCardsGroup(Transform card)
 	{
-		Vector3 previousScale = cardsParent.localPosition;
+		Vector3 previousPosition = cardsParent.localPosition;
 		cardsParent.localPosition = Vector3.zero;
 		card.SetParent(cardsParent);
-		cardsParent.localPosition = previousScale;
+		cardsParent.localPosition = previousPosition;
 	}
 	
 	public Transform CreateReportCard(Card.Action action) {

@@ -144,9 +144,9 @@ public class CardsManager : Singleton<CardsManager>
 			
 			// It is important to clamp it, because the time can overpass the waitTime limit.
 			float scale 		= cardGenerationCurve.Evaluate(Mathf.Clamp(elapsedTime/waitTime, 0, 1));
-			float retValue 		= verticalShift * numberOfCards * scale;
+			float offset 		= verticalShift * numberOfCards * scale;
 			
-			parent.localPosition = GetPositionInPixels(baseLocation + new Vector3(0f, retValue, 0));
+			parent.localPosition = GetPositionInPixels(baseLocation + new Vector3(0f, offset, 0));
 			
 			yield return new WaitForEndOfFrame();
 		}

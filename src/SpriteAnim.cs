@@ -85,11 +85,11 @@ public class SpriteAnim : MonoBehaviour
 	{
 		// we need to stay in place if we are being animated as we don't know where the parent is moving 
 		// (we stay in the next frame in which it's not moving to make sure we stay aligned with the parent)
-		bool topLeft = currentFrameLoop > 0 && Vector3.Distance(lastParentPosition, transform.parent.position) < maxDeltaPosition;
+		bool isAnimated = currentFrameLoop > 0 && Vector3.Distance(lastParentPosition, transform.parent.position) < maxDeltaPosition;
 		// if we don't move from the last frame, stay in the same place (avoid moving the transform if nothing changed)
 		bool noMove  = lastParentPosition == transform.parent.position;
 		lastParentPosition = transform.parent.position;
-		return topLeft || noMove;
+		return isAnimated || noMove;
 	}
 
 	void UpdatePixelPosition()
