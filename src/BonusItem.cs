@@ -132,7 +132,7 @@ public abstract class BonusItem : TouchButtonLogic {
 			}
 		
 			// Sweeps from 0 to 1. With coolDownTime 3 and 1.5 seconds left, progress is 0.5.
-			coolDownEffect.progress = ((float) (coolDownTime-coolDown))/coolDownTime;
+			coolDownEffect.progress = (coolDownTime-coolDown)/coolDownTime;
 		}
 	}
 	

@@ -29,9 +29,8 @@ public class GainDisplay : MonoBehaviour {
 	}
 	
 	public void SetGainAmount (string gainAmount, bool isPositive = true) {
-		string finalText = gainAmount;
-		textMesh.text = finalText + "  ";
-		textMeshColor.text = finalText + "  ";
+		textMesh.text = gainAmount + "  ";
+		textMeshColor.text = gainAmount + "  ";
 	}
 	
 	public void StartMovingIn (Vector3 startPosition) {

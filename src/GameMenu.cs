@@ -148,9 +148,9 @@ public class GameMenu : Menu {
 
 	public string GetComment () {
 		string[] comments = new string[3] {
-			I2.Loc.LocalizationManager.GetTermTranslation("AGENDA - Ratings - Option 1", true, 0, true, false, null, null),
-			I2.Loc.LocalizationManager.GetTermTranslation("AGENDA - Ratings - Option 2", true, 0, true, false, null, null),
-			I2.Loc.LocalizationManager.GetTermTranslation("AGENDA - Ratings - Option 3", true, 0, true, false, null, null)
+			I2.Loc.LocalizationManager.GetTermTranslation("AGENDA - Ratings - Option 1"),
+			I2.Loc.LocalizationManager.GetTermTranslation("AGENDA - Ratings - Option 2"),
+			I2.Loc.LocalizationManager.GetTermTranslation("AGENDA - Ratings - Option 3")
 		};
 		return comments[Mathf.Clamp(Game.rating - 1, 0, 2)];
 	}
@@ -176,7 +176,7 @@ public class GameMenu : Menu {
 
 		string jsonData = data.ToJson();
 
-		byte [] putData = System.Text.Encoding.UTF8.GetBytes(jsonData.ToCharArray());
+		byte [] putData = System.Text.Encoding.UTF8.GetBytes(jsonData);
 
 		using (UnityEngine.Networking.UnityWebRequest www = UnityEngine.Networking.UnityWebRequest.Put("http://api.feedback.example/add_feedback", putData)) {
 			www.SetRequestHeader("Content-Type", "application/json");
@@ -400,7 +400,7 @@ public class GameMenu : Menu {
 	void PlaySound (Sound sound) {
 		int index = (int)sound;
 		if (index >= 0 && index < sounds.Count) {
-			Singleton<SoundManager>.Instance.PlayVfx(sounds[(int)sound]);
+			Singleton<SoundManager>.Instance.PlayVfx(sounds[index]);
 		}
 	}
 

@@ -112,8 +112,7 @@ public class IxvitorWebUpdate : MonoBehaviour
 			string stringValue = Game.currentUpdate[(int)UpdateFile.NextUpdate];
 			if (stringValue != string.Empty && stringValue != "0")
 			{
-				int intValue = System.Convert.ToInt32(stringValue);
-				return intValue;
+				return System.Convert.ToInt32(stringValue);
 			}
 			else
 			{

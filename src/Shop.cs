@@ -70,7 +70,7 @@ public class Shop : GameMenu
         var clipId = (int)sound;
         if (clipId >= 0 && clipId < sounds.Count)
         {
-            Singleton<SoundManager>.Instance.PlayVfx(sounds[(int)sound]);
+            Singleton<SoundManager>.Instance.PlayVfx(sounds[clipId]);
         }
     }
 

@@ -34,7 +34,7 @@ public class TextMeshAnim : MonoBehaviour
 			elapsedTime += Time.deltaTime;
 			if(elapsedTime >= timeBetweenLetters)
 			{
-				textMesh.text += textToTypeIn.ToCharArray()[textMesh.text.Length];
+				textMesh.text += textToTypeIn[textMesh.text.Length];
 				elapsedTime = 0;
 			}
 		}

@@ -57,8 +57,7 @@ public class UpdateManager : MonoBehaviour
   bool HasToBeUpdated ()
   {
     string previousVersion = PreviousVersion();
-    int isNewVersion = previousVersion.CompareTo (Presets.version);
-    return !(isNewVersion == 0);
+    return previousVersion.CompareTo (Presets.version) != 0;
   }
 
   string PreviousVersion ()
@@ -143,7 +142,7 @@ public class UpdateManager : MonoBehaviour
   void CheckInAchievementsIfNoAds (IAchievement[] loadedAchievements)
   {
     UpdateWithRemoteDate();
-    string traderId = Singleton<LeaderboardsManager>.Instance.achivements.RetrieveAchivementId (Achivements.Rank, new int[] {1});
+    string traderId = Singleton<LeaderboardsManager>.Instance.achivements.RetrieveAchivementId (Achivements.Rank, 1);
     IAchievement traderAchievement = Singleton<LeaderboardsManager>.Instance.GetAchievementWithId (traderId);
     if (traderAchievement != null)
     {

@@ -131,12 +131,11 @@ namespace I2.Loc
 			return "";
 		}
 
-		// The term's text in the current language (or overrideLanguage); null when the term or its text is missing.
-		public static string GetTermTranslation(string Term, bool FixForRTL = true, int maxLineLengthForRTL = 0, bool ignoreRTLnumbers = true,
-			bool applyParameters = false, GameObject localParametersRoot = null, string overrideLanguage = null)
+		// The term's text in the current language; null when the term or its text is missing.
+		public static string GetTermTranslation(string Term)
 		{
 			InitializeIfNeeded();
-			string language = overrideLanguage ?? mCurrentLanguage;
+			string language = mCurrentLanguage;
 			foreach (LanguageSource source in Sources)
 			{
 				int index = source.mLanguages.FindIndex(l => l.Name == language);
