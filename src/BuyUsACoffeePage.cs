@@ -66,9 +66,9 @@ public class BuyUsACoffeePage : PageTurn {
 		
 		Game.offeredCoffees++;
 		
-		// Music is set to 4 unless the player has it off (0).
+		// Music is set to HyperCaffeine unless the player has it off (0).
 		if(Options.music != 0) {
-			Options.music = 4;
+			Options.music = (int)Game.Music.HyperCaffeine;
 		}
 
 		PlayerDataPrefs.Save();

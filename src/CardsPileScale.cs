@@ -9,7 +9,7 @@ public class CardsPileScale : MonoBehaviour {
 		
 		// Height divided by width. For example, 2048 by 1536 gives 1.333 and shrinks the pile to
 		// 0.9.
-		return ratio >= 1.2666666666666666 && ratio < 1.4000000000000001;
+		return ratio >= 1.2666666666666666 && ratio < 1.4;
 	}
 
 

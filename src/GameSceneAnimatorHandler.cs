@@ -68,7 +68,7 @@ public class GameSceneAnimatorHandler : LoadSceneTouchButton {
 	
 	void OnGameStart()
 	{
-		if(Options.music == 4) // speed run
+		if(Options.music == (int)Game.Music.HyperCaffeine) // speed run
 		{
 			officeAnimator.speed = officeAnimator.speed * 1f;	
 			frankAnimator.speed = frankAnimator.speed * 2f;

@@ -38,7 +38,7 @@ public class VideoBonus : BribeBonus
 		animator.SetTrigger ("UseItem");
 		Disable ();
 		continueBonus.Disable ();
-		// Stops the scene from moving on while the ad plays; the fade is restarted on line 63 if
+		// Stops the scene from moving on while the ad plays; the fade is restarted in OnAdsEnd if
 		// no life is given.
 		bonuses.gameScene.CancelFadeToNextScene ();
 		continueBonus.countDown.enabled = false;
